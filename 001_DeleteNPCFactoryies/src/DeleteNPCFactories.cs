@@ -1,0 +1,93 @@
+using System;
+using SPPluginInterface;
+using System.Windows.Forms;
+
+namespace DeleteNPCFactoryies
+{
+    public class DeleteNPCFactories : APluginBase
+	{
+		/// <summary>
+		/// Key looked up through the host's localization, not shown text.
+		/// </summary>
+		public const string MB_AreYouSure = "MB.AreYouSure";
+		
+		public override string Name
+        {
+			get
+            {
+				return "Delete NPC Factories";
+			}
+		}
+		
+		public override string Description
+        {
+			get
+            {
+				return "Deletes all NPC owned factories and stations within the selected sector.";
+			}
+		}
+		
+		public override string Author
+        {
+			get
+            {
+				return "RenbeTia";
+			}
+		}
+
+        private Guid uuid;
+
+        public override Guid UUID
+        {
+            get
+            {
+                return uuid;
+            }
+        }
+
+        public override PluginType Type
+        {
+            get
+            {
+                return PluginType.SectorMenu;
+            }
+        }
+
+        public override string MenuText
+        {
+            get
+            {
+                return "Delete NPC Facts";
+            }
+        }
+
+        public override void PerformAction(string sectorId)
+        {
+            if (MessageBox.Show(Host.MainWindow, Host.Localization.GetApplicationString(DeleteNPCFactories.MB_AreYouSure), "Delete NPC Factories", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                var FactData = Host.DataManager.GetTable("SectorFactories");
+
+                // Select runs against a snapshot array, so deleting rows inside the loop does not
+                // disturb the enumeration the way iterating the table's Rows would.
+                var SelFacts = FactData.Select("SectorId = " + sectorId);
+                
+                // Pausing events keeps listeners from reacting once per removed row.
+                Host.DataManager.SuspendEvents();
+                
+                foreach (var SelFact in SelFacts)
+                {
+                    // A DBNull NPC cell is skipped rather than cast, because unboxing DBNull to
+                    // bool throws.
+                    if ((SelFact["NPC"] != System.DBNull.Value) && ((bool)SelFact["NPC"]))
+                    {
+                        // Delete only marks the row as deleted until changes are accepted.
+                        SelFact.Delete();
+                    }
+                }
+
+                Host.DataManager.ResumeEvents();
+                
+            }
+    }
+}
+}
