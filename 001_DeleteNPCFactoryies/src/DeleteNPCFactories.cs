@@ -35,7 +35,7 @@ namespace DeleteNPCFactoryies
 			}
 		}
 
-        private Guid uuid;
+        private Guid uuid = new Guid("C656FC98-9910-406D-9751-0DFDB0A47EBA");
 
         public override Guid UUID
         {
@@ -49,7 +49,7 @@ namespace DeleteNPCFactoryies
         {
             get
             {
-                return PluginType.SectorMenu;
+                return PluginType.ptSector;
             }
         }
 

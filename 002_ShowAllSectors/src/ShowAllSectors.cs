@@ -54,7 +54,7 @@ namespace ShowAllSectors
         {
             get
             {
-                return(SPPluginInterface.PluginType.Action);
+                return(SPPluginInterface.PluginType.ptGlobal);
             }
         }
 

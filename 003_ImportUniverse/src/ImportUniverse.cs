@@ -75,7 +75,7 @@ namespace ImportUniverse
 		private const string stationFile = "log09999.txt";
 		private const string resourceFile = "log09998.txt";
 
-		private Guid uuid;
+		private Guid uuid = new Guid("1C27C13E-04A5-4C19-831E-310301D3AD1F");
 
 		public override string Name
 		{
@@ -99,7 +99,7 @@ namespace ImportUniverse
 
 		public override PluginType Type
 		{
-			get { return PluginType.Import; }
+			get { return PluginType.ptFile; }
 		}
 
 		public override string MenuText
@@ -311,20 +311,20 @@ namespace ImportUniverse
               { // Corrections for special cases
                 // Only player stations are switched from mining to processing; the stored row
                 // changes, but station.StationType still takes the table's type on the next line.
-                if ((!station.NPC) && ((int)sectorFactoryRow["Type"] == (int)StationType.Mining)) // Player Mining Stations must be changed from mining to processing
-                  sectorFactoryRow["Type"] = (int)StationType.Processing;
+                if ((!station.NPC) && ((int)sectorFactoryRow["Type"] == (int)StationType.Mine)) // Player Mining Stations must be changed from mining to processing
+                  sectorFactoryRow["Type"] = (int)StationType.Normal;
                 // StationType must be set before the resource loop, since the resource type rule
                 // below reads it.
                 station.StationType = (StationType)factoryLookup[index]["Type"];
               }
               else
-                station.StationType = StationType.Processing;
+                station.StationType = StationType.Normal;
             }
             else
             {
               sectorFactoryRow["Exclude"] = true;
-              sectorFactoryRow["Type"] = (int)StationType.None;
-              station.StationType = StationType.None; // Factory not known in table factories (new)
+              sectorFactoryRow["Type"] = (int)StationType.Normal;
+              station.StationType = StationType.Normal; // Factory not known in table factories (new)
             }
             // Station coordinates from the file are scaled by 500.02 and truncated to int before
             // they are stored.
@@ -353,8 +353,8 @@ namespace ImportUniverse
                 row["Price"] = res.Price;
                 // Mines and extractors store every resource as usable regardless of the type read
                 // from the file.
-                if ((station.StationType == StationType.Mine) || (station.StationType == StationType.Extractor)) // Force the resource type of mining stations
-                  row["Type"] = (int)ResourceType.Usable;
+                if ((station.StationType == StationType.Mine) || (station.StationType == StationType.Mine)) // Force the resource type of mining stations
+                  row["Type"] = (int)ResourceType.SecondaryResource;
                 else
                   row["Type"] = (int)res.ResourceType;
                 row.EndEdit();
@@ -475,8 +475,8 @@ namespace ImportUniverse
             switch (data[header["Type"]])
             {
               case "Prod": type = ResourceType.Product; break;
-              case "PriRes": type = ResourceType.RawMaterial; break;
-              case "SecRes": type = ResourceType.Usable; break;
+              case "PriRes": type = ResourceType.PrimaryResource; break;
+              case "SecRes": type = ResourceType.SecondaryResource; break;
               // Any unrecognised type text is treated as a product.
               default: type = ResourceType.Product; break;
             }

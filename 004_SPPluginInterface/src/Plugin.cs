@@ -59,6 +59,18 @@ namespace SPPluginInterface
 
 
     /// <summary>
+    /// Properties marked with the Persist attribute are saved and restored by the host
+    /// </summary>
+    public interface IPersistable
+    {
+        /// <summary>
+        /// Is the plugin enabled
+        /// </summary>
+        bool Enabled { get; set; }
+    }
+
+
+    /// <summary>
     /// Defines the public interface for a plugin
     /// </summary>
 	public interface IPlugin : IPersistable, IDisposable

@@ -6,7 +6,7 @@ namespace SectorView
 	public class SectorView : APluginBase
 	{
 		private frmSectorView dlg;
-		private System.Guid uuid;
+		private System.Guid uuid = new System.Guid("59A4352B-76A6-4380-A985-57B17B61586E");
 
 		public override void Initialize()
 		{
@@ -73,7 +73,7 @@ namespace SectorView
 		{
 			get
 			{
-				return PluginType.SectorAction;
+				return PluginType.ptSector;
 			}
 		}
 	}

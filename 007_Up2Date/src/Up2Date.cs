@@ -57,7 +57,7 @@ namespace Up2Date
 
 		public override PluginType Type
 		{
-			get { return PluginType.Utility; }
+			get { return PluginType.ptGlobal; }
 		}
 
 

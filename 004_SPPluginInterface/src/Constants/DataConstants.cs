@@ -41,7 +41,8 @@ namespace SPPluginInterface.Constants
         EquipDock=3,
         Wharf=4,
         Shipyard=5,
-        NPCOnly=6
+        NPCOnly=6,
+        Mine=7
     }
 
 

@@ -62,6 +62,7 @@ namespace ScrollingPane
 
 		abstract public void Paint(PaintEventArgs e);
 		abstract public void Initialize(Graphics g);
+		virtual public void Dispose() {}
 		
 
 		#endregion

@@ -89,7 +89,7 @@ namespace SectorPlanner
 					dr = factoryTable.Rows[row];
 					// A row whose Type is null is treated as a factory. Rows of any other type
 					// keep whatever Profit the load gave them.
-					if (dr["Type"] == System.DBNull.Value || ((Constants.StationType)dr["Type"]) == Constants.StationType.Factory)
+					if (dr["Type"] == System.DBNull.Value || ((SPPluginInterface.Constants.StationType)dr["Type"]) == SPPluginInterface.Constants.StationType.Normal)
 					{
 						tmpResourceDv = new DataView(DataManager.GetTable("Resources"),
 							"", "ResourceId", DataViewRowState.CurrentRows);
@@ -453,6 +453,11 @@ namespace SectorPlanner
 				((DataGrid) sender).CurrentCell = new DataGridCell(hitTestArea.Row, hitTestArea.Column);
 				((DataGrid) sender).Select(hitTestArea.Row);
 			}
+		}
+
+		private void playerStationGrid_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			pt = new System.Drawing.Point(e.X, e.Y);
 		}
 
 		private void playerStationGrid_DoubleClick(object sender, System.EventArgs e)

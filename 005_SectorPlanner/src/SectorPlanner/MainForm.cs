@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SectorPlanner.Types;
 using Microsoft.Win32;
-using SectorPlanner.PlugInLoader;
 using SPPluginInterface;
 using System.IO;
 using System.Reflection;
@@ -278,7 +277,7 @@ namespace SectorPlanner
 			{
 				switch (availPlugin.Instance.Type)
 				{
-					case SPPluginInterface.PluginType.Context:
+					case SPPluginInterface.PluginType.ptSector:
 					{
 						MenuItem menuItem = new MenuItem();
 		
@@ -290,7 +289,7 @@ namespace SectorPlanner
 					
 						break;
 					}
-					case SPPluginInterface.PluginType.Global:
+					case SPPluginInterface.PluginType.ptGlobal:
 					{
 						MenuItem menuItem = new MenuItem();
 		
@@ -302,7 +301,7 @@ namespace SectorPlanner
 					
 						break;
 					}
-					case SPPluginInterface.PluginType.File:
+					case SPPluginInterface.PluginType.ptFile:
 					{
 						// The file menu separators are only shown once the first file plugin is
 						// found.
@@ -328,7 +327,7 @@ namespace SectorPlanner
 					
 						break;
 					}
-					case SPPluginInterface.PluginType.Overlay:
+					case SPPluginInterface.PluginType.ptOverlay:
 					{
 						MenuItem menuItem = new MenuItem();
 		

@@ -53,7 +53,7 @@ namespace SectorPlanner
 			DataManager.ClearTemporaryStationTable();
 
 			string filter = "ResourceId IN " + resIdClause + " AND "
-				+ string.Format("Type = {0}", (int) SPPluginInterface.Constants.StationType.RacialProductionFacility );
+				+ string.Format("Type = {0}", (int) SPPluginInterface.Constants.StationType.Normal );
 			string factoryFilter = FindSellingStations( filter );
 
 			if ( factoryFilter != "" )
@@ -66,15 +66,15 @@ namespace SectorPlanner
 			if ( searchDocks )
 			{
 				filter = "ResourceId IN " + resIdClause +
-					string.Format(" AND Type = {0}", (int) SPPluginInterface.Constants.StationType.TradingDepot);
+					string.Format(" AND Type = {0}", (int) SPPluginInterface.Constants.StationType.TradingDock);
 				factoryFilter = FindSellingStations( filter );
 
 				if ( factoryFilter != "" )
 				{
 					factoryFilter += string.Format(" AND (Type = {0} OR Type = {1} OR Type = {2})",
-						(int) SPPluginInterface.Constants.StationType.RacialTradingDepot,
-						(int) SPPluginInterface.Constants.StationType.TradingDepot,
-						(int) SPPluginInterface.Constants.StationType.PrimaryTradingDepot);
+						(int) SPPluginInterface.Constants.StationType.EquipDock,
+						(int) SPPluginInterface.Constants.StationType.TradingDock,
+						(int) SPPluginInterface.Constants.StationType.PirateBase);
 					DataManager.LoadTemporaryStationTable( factoryFilter, true );
 				}
 			}
@@ -296,10 +296,14 @@ namespace SectorPlanner
 			}
 		}
 
+		private void resultsGrid_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			pt = new Point(e.X, e.Y);
+		}
+
 		private void resultsGrid_DoubleClick(object sender, System.EventArgs e)
 		{
 			DataGrid grid = (DataGrid)sender;
-			// pt is never set in this class, so the hit test always uses the point (0,0).
 			if( grid.HitTest(pt).Type == DataGrid.HitTestType.Cell)
 			{
 				CurrencyManager cm = (CurrencyManager)(this.BindingContext[grid.DataSource]);

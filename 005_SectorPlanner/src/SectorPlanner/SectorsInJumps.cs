@@ -165,18 +165,18 @@ namespace SectorPlanner
 						// Exclude all the races marked as NPC, unless we're looking at NPC products.
 						if  ( ( rows[i]["NPC"] == System.DBNull.Value || (bool)rows[i]["NPC"] == false || DataManager.IncludeNPC) )
 						{
-							Constants.StationType fstTyp = Constants.StationType.RacialProductionFacility;
+							SPPluginInterface.Constants.StationType fstTyp = SPPluginInterface.Constants.StationType.Normal;
 						
 							string sectorId = (string)rows[i]["SectorId"];
 							SectorRoute route = (SectorRoute)cache[sectorId];
 
 							if( rows[i]["Type"] != System.DBNull.Value)
-								fstTyp = (Constants.StationType)(int)rows[i]["Type"];
+								fstTyp = (SPPluginInterface.Constants.StationType)(int)rows[i]["Type"];
 
 							// Don't include the docks, unless they check the dock button.
-							if ( fstTyp == Constants.StationType.RacialProductionFacility
+							if ( fstTyp == SPPluginInterface.Constants.StationType.Normal
 								|| includeDocks 
-								|| fstTyp == Constants.StationType.OutpostDrillingPlatform )
+								|| fstTyp == SPPluginInterface.Constants.StationType.Mine )
 							{
 								string resourceId = "";
 								ResourceUsage usage = null;

@@ -61,7 +61,7 @@ namespace SectorPlanner
 			for (int i = 0; i < factoryView.Count; i++)
 			{
 				if ( factoryView[i]["Type"] == DBNull.Value ||
-					(Constants.StationType)factoryView[i]["Type"] == Constants.StationType.UNKNOWN)
+					(SPPluginInterface.Constants.StationType)factoryView[i]["Type"] == SPPluginInterface.Constants.StationType.Normal)
 				{
 					string t = (string)factoryView[i]["Name"] + " (" + (string)factoryView[i]["RaceId"] + ")";
 					stationComboBox.Items.Add(new StationElement(   t,
