@@ -146,6 +146,12 @@ namespace SectorPlanner
 				// form.
 				splashThread.ApartmentState = ApartmentState.STA;
 				splashThread.Start();
+				// Waits until the splash window is made, so that it does not measure its text at
+				// the same time as the main form, which Mono's drawing library does not survive.
+				while (splashDlg == null || !splashDlg.IsHandleCreated)
+				{
+					Thread.Sleep(10);
+				}
 			}
 		}
 
