@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -30,6 +31,59 @@ namespace SectorPlanner.Tests
 		{
 			DataManager.IncludeNPC = true;
 			DataManager.LoadXmlFile(BaseFile);
+		}
+
+		/// <summary>
+		/// The main window on the base universe, shown, with its start sector selected.
+		/// </summary>
+		public static MainForm Start()
+		{
+			Install();
+			MainForm form = new MainForm();
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		/// <summary>
+		/// A menu item of the main menu, by the texts of its menu and its own.
+		/// </summary>
+		public static MenuItem Menu(Form form, string menu, string item)
+		{
+			foreach (MenuItem top in form.Menu.MenuItems)
+			{
+				if (top.Text == menu)
+				{
+					foreach (MenuItem entry in top.MenuItems)
+					{
+						if (entry.Text == item)
+							return entry;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The map's control for a sector.
+		/// </summary>
+		public static Sector OnMap(Form form, string sectorId)
+		{
+			foreach (Control control in form.Controls.Find("mapPanel", true)[0].Controls)
+			{
+				if (control is Sector && (string)control.Tag == sectorId)
+					return (Sector)control;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Selects a sector as a click on the map does.
+		/// </summary>
+		public static void Select(Form form, string sectorId)
+		{
+			OnMap(form, sectorId).Focus();
+			Application.DoEvents();
 		}
 
 		/// <summary>

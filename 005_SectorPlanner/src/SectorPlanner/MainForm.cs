@@ -762,6 +762,10 @@ namespace SectorPlanner
 			Hashtable stationNPCLookup = new Hashtable();
 			SectorsInJumps.CalculateSectorResourceUsageWithCache(x,y,sectors,resourceUsage, docksCheckBox.Checked, sunsCheckBox.Checked, stationNPCLookup, resourceUsageBySector);
 			
+			// The grid is unbound while the table is refilled: Mono's grid, when its list grows
+			// from empty, takes a current row before it has counted the new rows, and then takes
+			// no other until the program is restarted.
+			resourceGrid.DataSource = null;
 			resourceUsageTable.Clear();
 
 			DataTable resourcesTable = DataManager.GetTable("Resources");
@@ -784,6 +788,7 @@ namespace SectorPlanner
 						resourceUsageTable.Rows.Add(new object[4] {(string)de.Key, friendlyName, System.Math.Round(ru.Usage, 2), ru.IsProduced});
 				}
 			}
+			resourceGrid.DataSource = resourceUsageTable;
 		}
 
 		/// <summary>
@@ -1750,6 +1755,7 @@ namespace SectorPlanner
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainForm_Closing);
 			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
 			this.Closed += new System.EventHandler(this.MainForm_Closed);
+			this.Load += new System.EventHandler(this.MainForm_Load);
 			this.clientAreaPanel.ResumeLayout(false);
 			this.sectorDetailsGroupBox.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.sectorUpDown)).EndInit();
@@ -2817,6 +2823,13 @@ namespace SectorPlanner
 				}
 
 			}
+		}
+
+		private void MainForm_Load(object sender, System.EventArgs e)
+		{
+			// Mono's grid refuses a new current row until it has a window, which it does not get
+			// while the Station List tab has not been shown.
+			factoryGrid.Handle.ToString();
 		}
 
 		private void MainForm_Closed(object sender, System.EventArgs e)
