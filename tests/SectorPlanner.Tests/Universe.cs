@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -84,6 +86,43 @@ namespace SectorPlanner.Tests
 		{
 			OnMap(form, sectorId).Focus();
 			Application.DoEvents();
+		}
+
+		static Queue answers = new Queue();
+		static Timer answerer;
+
+		/// <summary>
+		/// The texts of the message boxes answered so far.
+		/// </summary>
+		public static ArrayList Messages = new ArrayList();
+
+		/// <summary>
+		/// Answers the next message box the program shows with the given button, as a user
+		/// would, and keeps its text in Messages.
+		/// </summary>
+		public static void Answer(DialogResult answer)
+		{
+			if (answerer == null)
+			{
+				answerer = new Timer();
+				answerer.Interval = 50;
+				answerer.Tick += new EventHandler(AnswerMessageBox);
+				answerer.Start();
+			}
+			answers.Enqueue(answer);
+		}
+
+		static void AnswerMessageBox(object sender, EventArgs e)
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form.GetType().Name == "MessageBoxForm" && form.Visible && answers.Count > 0)
+				{
+					Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+					form.DialogResult = (DialogResult)answers.Dequeue();
+					return;
+				}
+			}
 		}
 
 		/// <summary>

@@ -513,18 +513,20 @@ namespace SectorPlanner
 			// must be in the data, since pos is used as a row index below.
 			int pos = cm.Position = dataView.Find(startSector);
 			
-			// Set databinding on details
-			sectorDetailsGroupBox.DataBindings.Add(new Binding("Text", dataView, "Name"));
-			xBox.DataBindings.Add(new Binding("Text", dataView, "X"));
-			yBox.DataBindings.Add(new Binding("Text", dataView, "Y"));
-			sunTextBox.DataBindings.Add(new Binding("Text", dataView, "Sun"));
+			// Set databinding on details. The boxes only show the data, so they never write back:
+			// Mono writes a bound box's text into its row when the box loses focus, which would
+			// mark the file changed.
+			sectorDetailsGroupBox.DataBindings.Add(new Binding("Text", dataView, "Name", false, DataSourceUpdateMode.Never));
+			xBox.DataBindings.Add(new Binding("Text", dataView, "X", false, DataSourceUpdateMode.Never));
+			yBox.DataBindings.Add(new Binding("Text", dataView, "Y", false, DataSourceUpdateMode.Never));
+			sunTextBox.DataBindings.Add(new Binding("Text", dataView, "Sun", false, DataSourceUpdateMode.Never));
 
 			DataView racesView = DataManager.GetCurrentView("Races");
 			racesView.Sort = "RaceId ASC";
 			cm = (CurrencyManager)BindingContext[racesView];
 			cm.Position = racesView.Find(dataView[pos]["RaceId"]);
 
-			raceTextBox.DataBindings.Add(new Binding("Text", racesView, "Name"));
+			raceTextBox.DataBindings.Add(new Binding("Text", racesView, "Name", false, DataSourceUpdateMode.Never));
 
 			SetupControls();
 			this.Cursor = oldCursor;

@@ -1,0 +1,116 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SectorPlanner.Tests
+{
+	public class PlayerFileTests
+	{
+		static void AddPlayerStation(string sectorId, string type)
+		{
+			DataManager.AddSectorFactory(sectorId, new DataView(DataManager.GetTable("SectorFactories")), new DataView(DataManager.GetTable("FactoryResources")), type, false);
+		}
+
+		[Fact]
+		public void TitleFollowsSaveAndOpenAtStartBringsTheFileBack()
+		{
+			string file = Path.GetTempFileName();
+			using (MainForm form = Universe.Start())
+			{
+				AddPlayerStation("0000", "boron_PLANKTON");
+				Assert.EndsWith(" *", form.Text);
+				DataManager.SavePlayerXmlFile(file);
+				Assert.Equal("X3: Sector Planner - " + file, form.Text);
+			}
+			using (MainForm form = Universe.Start())
+			{
+				form.LoadXml(file);
+				Assert.Equal("X3: Sector Planner - " + file, form.Text);
+				Assert.Equal("4", form.Controls.Find("numStationsTextBox", true)[0].Text);
+			}
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void NewAndExitAskFirstAndNoKeepsTheChanges()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				AddPlayerStation("0000", "boron_PLANKTON");
+				Universe.Messages.Clear();
+
+				Universe.Answer(DialogResult.No);
+				Universe.Menu(form, "&File", "New").PerformClick();
+				Assert.Equal(string.Format(Localization.GetApplicationString("MB.DiscardQuery"), DataManager.FileName), Universe.Messages[0]);
+				Assert.Equal(4, DataManager.GetTable("Sector").Rows.Find("0000").GetChildRows("SectorSectorFactories").Length);
+
+				Universe.Answer(DialogResult.No);
+				form.Close();
+				Assert.Equal(string.Format(Localization.GetApplicationString("MB.QuitQuery"), DataManager.FileName), Universe.Messages[1]);
+				Assert.True(form.Visible);
+
+				Universe.Answer(DialogResult.Yes);
+				Universe.Menu(form, "&File", "New").PerformClick();
+				Assert.Equal(3, DataManager.GetTable("Sector").Rows.Find("0000").GetChildRows("SectorSectorFactories").Length);
+				Assert.False(DataManager.Modified);
+			}
+		}
+
+		[Fact]
+		public void OldPlayerFilesAreUpgraded()
+		{
+			string file = Path.GetTempFileName();
+			DataTable sectors = DataManager.GetTable("Sector");
+
+			// 1.10 kept a sector's visibility in a row without a description.
+			Universe.Load();
+			sectors.Rows.Find("0300")["Visible"] = true;
+			sectors.Rows.Find("0300")["Description"] = DBNull.Value;
+			DataManager.SetConfigParam("Version", "string", "1.10");
+			DataManager.SavePlayerXmlFile(file);
+			Universe.Messages.Clear();
+			Universe.Answer(DialogResult.OK);
+			DataManager.LoadPlayerXmlFile(Universe.BaseFile, file);
+			Assert.Equal(Localization.GetApplicationString("MB.FileUpgradedOK"), Universe.Messages[0]);
+			Assert.True((bool)sectors.Rows.Find("0300")["Visible"]);
+			Assert.Equal("Menelaus' Paradise", sectors.Rows.Find("0300")["Description"]);
+			Assert.Equal("1.20", DataManager.GetConfigParamAsString("Version"));
+			Assert.True(DataManager.Modified);
+
+			// 1.00 had player stations with one primary resource each.
+			Universe.Load();
+			AddPlayerStation("0001", "argon_ORE");
+			DataManager.SetConfigParam("Version", "string", "1.00");
+			DataManager.SavePlayerXmlFile(file);
+			Universe.Answer(DialogResult.OK);
+			DataManager.LoadPlayerXmlFile(Universe.BaseFile, file);
+			Assert.Equal(2, Universe.Messages.Count);
+			Assert.Equal(1, DataManager.GetTable("SectorFactories").Select("NPC = false").Length);
+			Assert.Equal("1.20", DataManager.GetConfigParamAsString("Version"));
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void UnknownVersionsAndFilesThatAreNotBzip2AreRefused()
+		{
+			string file = Path.GetTempFileName();
+			Universe.Load();
+			DataManager.GetTable("Sector").Rows.Find("0300")["Visible"] = true;
+			DataManager.SetConfigParam("Version", "string", "0.90");
+			DataManager.SavePlayerXmlFile(file);
+			Universe.Messages.Clear();
+			Universe.Answer(DialogResult.OK);
+			DataManager.LoadPlayerXmlFile(Universe.BaseFile, file);
+			Assert.Equal("Cannot convert from file version 0.90", Universe.Messages[0]);
+			Assert.False(DataManager.SectorVisible(3, 0));
+
+			File.WriteAllText(file, "not a player file");
+			Universe.Answer(DialogResult.OK);
+			Assert.False(DataManager.LoadPlayerXmlFile(Universe.BaseFile, file));
+			Assert.StartsWith(string.Format(Localization.GetApplicationString("MB.FileCannotLoad"), ""), (string)Universe.Messages[1]);
+			File.Delete(file);
+		}
+	}
+}
