@@ -102,6 +102,19 @@ namespace SectorPlanner.Tests
 		/// </summary>
 		public static void Answer(DialogResult answer)
 		{
+			Enqueue(answer);
+		}
+
+		/// <summary>
+		/// Accepts the next dialog of the given type with its OK button, as a user would.
+		/// </summary>
+		public static void Accept(Type dialog)
+		{
+			Enqueue(dialog);
+		}
+
+		static void Enqueue(object answer)
+		{
 			if (answerer == null)
 			{
 				answerer = new Timer();
@@ -114,9 +127,19 @@ namespace SectorPlanner.Tests
 
 		static void AnswerMessageBox(object sender, EventArgs e)
 		{
+			if (answers.Count == 0)
+				return;
 			foreach (Form form in Application.OpenForms)
 			{
-				if (form.GetType().Name == "MessageBoxForm" && form.Visible && answers.Count > 0)
+				if (!form.Visible || !form.Modal)
+					continue;
+				if (answers.Peek() is Type && form.GetType() == (Type)answers.Peek())
+				{
+					answers.Dequeue();
+					((IButtonControl)form.AcceptButton).PerformClick();
+					return;
+				}
+				if (answers.Peek() is DialogResult && form.GetType().Name == "MessageBoxForm")
 				{
 					Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
 					form.DialogResult = (DialogResult)answers.Dequeue();

@@ -74,24 +74,27 @@ namespace SectorPlanner
             // Find returns -1 when the sector's race is not in the table, which leaves the race
             // list with no current row.
             cm.Position = localRaceView.Find(raceId);
-            // Hooked after the first position is set, so the start-up assignment does not trigger
-            // the handler; the filter for that case is applied just below.
-            cm.PositionChanged += new EventHandler(cm_PositionChanged);
+            CurrencyManager raceManager = cm;
             this.raceSelectComboBox.DataSource = localRaceView;
             this.raceSelectComboBox.DisplayMember = "Name";
             this.raceSelectComboBox.ValueMember = "RaceId";
-            this.stationComboBox.DataSource = localRaceView;
-            // Both combo boxes share one DataView, so the station list follows the relation from
-            // whichever race is current in the race box.
-            this.stationComboBox.DisplayMember = "RacesFactoryTypes.Name";
-            this.stationComboBox.ValueMember = "RacesFactoryTypes.FactoryId";
-            // The child view for the relation is rebuilt whenever the race changes, so its sort
-            // and filter are applied here and again in cm_PositionChanged.
-            cm = (CurrencyManager)BindingContext[stationComboBox.DataSource, "RacesFactoryTypes"];
+            // The station list follows the relation from whichever race is current in the race
+            // box. The child view for the relation is rebuilt whenever the race changes, so its
+            // sort and filter are applied here and again in cm_PositionChanged.
+            cm = (CurrencyManager)BindingContext[localRaceView, "RacesFactoryTypes"];
             DataView rv = (DataView)cm.List;
             rv.Sort = "Name";
             if(!npc)
               rv.RowFilter = this.stationRowFilter;
+            // Mono's combo box does not follow a relation named in DisplayMember, so it is given
+            // the child view itself.
+            this.stationComboBox.DataSource = rv;
+            this.stationComboBox.DisplayMember = "Name";
+            this.stationComboBox.ValueMember = "FactoryId";
+            // Hooked after the first position is set, so the start-up assignment does not trigger
+            // the handler, and after the child view's manager, so that the handler reads the new
+            // race's station types.
+            raceManager.PositionChanged += new EventHandler(cm_PositionChanged);
 
 			// Prepare a resource type list.
 			this.localResourceView = new DataView(DataManager.GetTable("Resources"), "IsNull(HourlyUnits, -1) <> -1", "Name ASC", DataViewRowState.CurrentRows);
@@ -285,10 +288,11 @@ namespace SectorPlanner
             this.factoryResourceGrid.TableStyles.Add(ts);
             // Here cm is still the station currency manager; the resource grid is bound only when
             // a station is selected, since the nested member needs a current parent row.
+            // Source and member are set in one call: set one after the other, Mono's grid binds
+            // to the sectors in between and gives their columns to the resource table style.
             if (cm.Position > -1)
             {
-                this.factoryResourceGrid.DataSource = DataManager.GetCurrentView("Sector");
-                this.factoryResourceGrid.DataMember = "SectorSectorFactories.SectorFactoriesFactoryResources";
+                this.factoryResourceGrid.SetDataBinding(DataManager.GetCurrentView("Sector"), "SectorSectorFactories.SectorFactoriesFactoryResources");
             }
         }
         
@@ -299,6 +303,13 @@ namespace SectorPlanner
 		{
 			if( disposing )
 			{
+				// The grids and the station handler follow the main window's binding context,
+				// which outlives this dialog; Mono's grids keep following it after they are
+				// disposed, and throw when the main window selects another sector.
+				CurrencyManager cm = (CurrencyManager)BindingContext[DataManager.GetCurrentView("Sector"), "SectorSectorFactories"];
+				cm.PositionChanged -= new EventHandler(this.factory_PositionChanged);
+				factoryGrid.DataSource = null;
+				factoryResourceGrid.DataSource = null;
 				if(components != null)
 				{
 					components.Dispose();
@@ -490,7 +501,7 @@ namespace SectorPlanner
 				// seems to occur mostly when clicking back to back to rename a sector
 				// then back to add a new station.  Tried several work-arounds, but this
 				// one seems to work better than the rest.
-				cm = (CurrencyManager)this.BindingContext[stationComboBox.DataSource, "RacesFactoryTypes"];
+				cm = (CurrencyManager)this.BindingContext[localRaceView, "RacesFactoryTypes"];
 				DataView rv = (DataView)cm.List;
 				rv.Sort = "Name";
 
@@ -543,8 +554,7 @@ namespace SectorPlanner
 			{
 				if(factoryResourceGrid.DataSource == null)
 				{
-					this.factoryResourceGrid.DataSource = DataManager.GetCurrentView("Sector");
-					this.factoryResourceGrid.DataMember = "SectorSectorFactories.SectorFactoriesFactoryResources";
+					this.factoryResourceGrid.SetDataBinding(DataManager.GetCurrentView("Sector"), "SectorSectorFactories.SectorFactoriesFactoryResources");
 				}
 			}
 			else
@@ -667,12 +677,13 @@ namespace SectorPlanner
         private void cm_PositionChanged(object sender, System.EventArgs e)
         {
             // Race has changed so update the factory/station type combo box.
-            CurrencyManager cm = (CurrencyManager)this.BindingContext[stationComboBox.DataSource, "RacesFactoryTypes"];
+            CurrencyManager cm = (CurrencyManager)this.BindingContext[localRaceView, "RacesFactoryTypes"];
             DataView rv = (DataView)cm.List;
             rv.Sort = "Name";
             // Only display non-NPC factory/station types in a player sector.
             if(!npc)
                 rv.RowFilter = stationRowFilter;
+            stationComboBox.DataSource = rv;
         }
 	}
 }

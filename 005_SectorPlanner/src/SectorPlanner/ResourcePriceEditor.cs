@@ -21,6 +21,7 @@ namespace SectorPlanner
         private string resourceId;
 
         private bool settingZero;
+        private bool settingBounds;
 
         private System.Windows.Forms.GroupBox groupBox;
         private System.Windows.Forms.HScrollBar hPriceBar;
@@ -191,13 +192,23 @@ namespace SectorPlanner
             // Integer midpoint, rounded toward zero: min 3 and max 10 give 6. Every bounds change
             // resets the price to this midpoint.
             avg = (min + max) / 2;
-            hPriceBar.Minimum = min;
-            hPriceBar.Maximum = max;
-            minValueLabel.Text = min.ToString();
-            avgValueLabel.Text = avg.ToString();
-            maxValueLabel.Text = max.ToString();
-            priceEditBox.Minimum = min;
-            priceEditBox.Maximum = max;
+            // Mono's scroll bar and up-down box raise ValueChanged when a new bound moves their
+            // value; that value is not passed on while the other control still has the old range.
+            settingBounds = true;
+            try
+            {
+                hPriceBar.Minimum = min;
+                hPriceBar.Maximum = max;
+                minValueLabel.Text = min.ToString();
+                avgValueLabel.Text = avg.ToString();
+                maxValueLabel.Text = max.ToString();
+                priceEditBox.Minimum = min;
+                priceEditBox.Maximum = max;
+            }
+            finally
+            {
+                settingBounds = false;
+            }
             OnValueChanged(avg);
         }
 
@@ -241,12 +252,14 @@ namespace SectorPlanner
 
         private void priceEditBox_ValueChanged(object sender, System.EventArgs e)
         {
-            OnValueChanged((int)priceEditBox.Value);
+            if (!settingBounds)
+                OnValueChanged((int)priceEditBox.Value);
         }
 
         private void hPriceBar_ValueChanged(object sender, System.EventArgs e)
         {
-            OnValueChanged(hPriceBar.Value);
+            if (!settingBounds)
+                OnValueChanged(hPriceBar.Value);
         }
 
         private void zeroCheckBox_CheckedChanged(object sender, System.EventArgs e)
