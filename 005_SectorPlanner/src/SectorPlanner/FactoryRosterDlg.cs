@@ -288,7 +288,11 @@ namespace SectorPlanner
 			playerStationGrid.TableStyles.Add(ts);
 			// The view sorts by SectorName. The cell colour handler uses this sort to shade groups
 			// of rows.
-			playerStationGrid.DataSource = new DataView(dt, "", "SectorName", DataViewRowState.CurrentRows);
+			DataView stations = new DataView(dt, "", "SectorName", DataViewRowState.CurrentRows);
+			// The grid is read-only: given an empty list that allows new rows, Mono's grid opens an
+			// editor on a row it does not have and fails.
+			stations.AllowNew = false;
+			playerStationGrid.DataSource = stations;
 		
 			// add a handler for when we select another row / column
 			CurrencyManager currencymanager = (CurrencyManager) this.BindingContext[playerStationGrid.DataSource];			

@@ -138,7 +138,11 @@ namespace SectorPlanner
 			greatestNeedGrid.TableStyles.Add(tableStyle);
 			// Both layouts have Qty, so this sort always applies. Needs are negative, so the
 			// largest deficit is listed first.
-			greatestNeedGrid.DataSource = new DataView(greatestNeedTable, "", "Qty ASC", DataViewRowState.CurrentRows);
+			DataView needs = new DataView(greatestNeedTable, "", "Qty ASC", DataViewRowState.CurrentRows);
+			// The grid is read-only: given an empty list that allows new rows, Mono's grid opens an
+			// editor on a row it does not have and fails.
+			needs.AllowNew = false;
+			greatestNeedGrid.DataSource = needs;
 		}
 
 		protected void CalculateGreatestNeeds(int sectors, bool includeDocks, bool includeSuns)

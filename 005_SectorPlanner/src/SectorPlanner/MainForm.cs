@@ -408,6 +408,9 @@ namespace SectorPlanner
 			resourceUsageTable.Columns.Add("Resource", typeof(string));
 			resourceUsageTable.Columns.Add("Produced", typeof(double));
 			resourceUsageTable.Columns.Add("IsProduced", typeof(bool));
+			// The grid is read-only: given an empty list that allows new rows, Mono's grid opens an
+			// editor on a row it does not have and fails.
+			resourceUsageTable.DefaultView.AllowNew = false;
 
 			DataGridTableStyle resourceTableStyle = new DataGridTableStyle();
 			resourceTableStyle.MappingName = "ResourceUsage";
@@ -723,6 +726,9 @@ namespace SectorPlanner
 			cm = (CurrencyManager)BindingContext[factoryGrid.DataSource, factoryGrid.DataMember];
 			dv = (DataView)cm.List;
 			dv.Sort = "Name";
+			// The station grid is read-only: given an empty list that allows new rows, Mono's grid
+			// opens an editor on a row it does not have and fails. Each sector gets its own list.
+			dv.AllowNew = false;
 
 			cm = (CurrencyManager)BindingContext[resourceGrid.DataSource];
 			dv = (DataView)cm.List;
@@ -1830,6 +1836,7 @@ namespace SectorPlanner
 				// Keep the sorting of the station list for the newly selected sector
 				childView = (DataView)((CurrencyManager)BindingContext[dataView,"SectorSectorFactories"]).List;
 				childView.Sort = childSort;
+				childView.AllowNew = false;
 
 				// reset the values of all of the gate controls
 				eastGateCheck.Checked = false;

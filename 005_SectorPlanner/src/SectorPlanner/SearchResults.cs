@@ -190,6 +190,9 @@ namespace SectorPlanner
 			//Set the Grid to use our new Table Style
 			resultsGrid.TableStyles.Clear();
 			resultsGrid.TableStyles.Add(tableStyle);
+			// The grid is read-only: given an empty list that allows new rows, Mono's grid opens an
+			// editor on a row it does not have and fails.
+			table.DefaultView.AllowNew = false;
 			resultsGrid.DataSource = table;
 		}
 
