@@ -14,13 +14,17 @@ namespace SectorPlanner
 		private NoKeyUpCombo comboBox;
 		private CurrencyManager editSource = null;
 		private int editRow = -1;
+		private bool settingValue = false;
 
 		public DataGridComboBoxColumn()
 		{
 			comboBox = new NoKeyUpCombo();
 			comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			// Its own binding context fills the list as soon as a DataSource is given, and keeps
+			// its selection from moving the position of a view the main window shows.
+			comboBox.BindingContext = new BindingContext();
 			comboBox.Visible = false;
-			comboBox.SelectionChangeCommitted += new EventHandler(comboBox_SelectionChangeCommitted);
+			comboBox.SelectedIndexChanged += new EventHandler(comboBox_SelectedIndexChanged);
 		}
 
 		public ComboBox ColumnComboBox
@@ -58,10 +62,12 @@ namespace SectorPlanner
 			comboBox.Parent = DataGridTableStyle.DataGrid;
 			comboBox.Bounds = bounds;
 			object value = base.GetColumnValueAtRow(source, rowNum);
+			settingValue = true;
 			if (value == DBNull.Value)
 				comboBox.SelectedIndex = -1;
 			else
 				comboBox.SelectedValue = value;
+			settingValue = false;
 			comboBox.Visible = true;
 			comboBox.BringToFront();
 			comboBox.Focus();
@@ -69,7 +75,9 @@ namespace SectorPlanner
 
 		protected override bool Commit(CurrencyManager dataSource, int rowNum)
 		{
-			if (comboBox.Visible && editSource != null && comboBox.SelectedValue != null)
+			// Only a changed choice is written, so passing through a cell changes no row.
+			if (comboBox.Visible && editSource != null && comboBox.SelectedValue != null
+				&& !comboBox.SelectedValue.Equals(base.GetColumnValueAtRow(editSource, editRow)))
 			{
 				SetColumnValueAtRow(editSource, editRow, comboBox.SelectedValue);
 			}
@@ -90,9 +98,10 @@ namespace SectorPlanner
 			editSource = null;
 		}
 
-		private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
+		private void comboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			ColumnStartedEditing(comboBox);
+			if (!settingValue && editSource != null)
+				ColumnStartedEditing(comboBox);
 		}
 	}
 }

@@ -557,7 +557,9 @@ namespace SectorPlanner
 			mapPanel.Visible = false;
 			mapPanel.SuspendLayout();
 
-			// Clear all controls from the map
+			// Clear all controls from the map. Mono leaves the focus on a removed sector and then
+			// gives it to no other sector, so the window takes it first.
+			this.Focus();
 			mapPanel.Controls.Clear();
 			// ResumeLayout(true) between two suspends pushes the removal of the old controls
 			// through before the new controls are added.
