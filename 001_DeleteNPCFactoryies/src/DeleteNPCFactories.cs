@@ -85,6 +85,8 @@ namespace DeleteNPCFactoryies
                     }
                 }
 
+                // The map is drawn again so the deleted stations' dock icons go with them.
+                Host.Redraw();
                 Host.DataManager.ResumeEvents();
                 
             }

@@ -1833,12 +1833,16 @@ namespace SectorPlanner
 				int pos;
 				// Find needs the view sorted on SectorId, and the Tag of each Sector holds its
 				// SectorId. A result of -1 means the sector was not found.
+				// The station grid is unbound while the sector changes: when its list grows from
+				// empty, Mono's grid takes a current row before it has counted the new rows and fails.
+				factoryGrid.DataSource = null;
 				cm.Position = pos = dataView.Find(s.Tag);
 
 				// Keep the sorting of the station list for the newly selected sector
 				childView = (DataView)((CurrencyManager)BindingContext[dataView,"SectorSectorFactories"]).List;
 				childView.Sort = childSort;
 				childView.AllowNew = false;
+				factoryGrid.SetDataBinding(dataView, "SectorSectorFactories");
 
 				// reset the values of all of the gate controls
 				eastGateCheck.Checked = false;
