@@ -2,13 +2,14 @@ namespace SectorView
 {
     /// <summary>
     /// One station of the current sector. The positions are in display units, meaning the stored
-    /// coordinate divided by 500000, and ID holds the SectorFactoryID as text.
+    /// coordinate divided by 500000, and ID holds the SectorFactoryID as text. Description is a
+    /// property, as the station list shows it through DisplayMember.
     /// </summary>
     class clsItem
     {
         public string     ID;
         public     bool   NPC;
-        public string     Description;
+        public string     Description { get; set; }
         public     double XPos;
         public     double YPos;
         public     double ZPos;

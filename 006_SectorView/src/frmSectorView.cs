@@ -337,7 +337,7 @@ namespace SectorView
          this.txtY.Name = "txtY";
          this.txtY.Size = new System.Drawing.Size(80, 20);
          this.txtY.TabIndex = 10;
-         this.txtY.Text = "";
+         this.txtY.Text = "0.00";
          this.txtY.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
          this.txtY.Visible = false;
          this.txtY.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GeneralKeyDown);
@@ -349,7 +349,7 @@ namespace SectorView
          this.txtZ.Name = "txtZ";
          this.txtZ.Size = new System.Drawing.Size(80, 20);
          this.txtZ.TabIndex = 9;
-         this.txtZ.Text = "";
+         this.txtZ.Text = "0.00";
          this.txtZ.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
          this.txtZ.Visible = false;
          this.txtZ.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GeneralKeyDown);
@@ -361,7 +361,7 @@ namespace SectorView
          this.txtX.Name = "txtX";
          this.txtX.Size = new System.Drawing.Size(80, 20);
          this.txtX.TabIndex = 8;
-         this.txtX.Text = "";
+         this.txtX.Text = "0.00";
          this.txtX.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
          this.txtX.Visible = false;
          this.txtX.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GeneralKeyDown);
