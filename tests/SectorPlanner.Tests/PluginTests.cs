@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.IO;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using SectorPlanner.Types;
 using SPPluginInterface;
 using Xunit;
@@ -10,26 +12,191 @@ namespace SectorPlanner.Tests
 {
 	public class PluginTests
 	{
-		[Fact]
-		public void PluginsLoadFromThePluginsFolderEachUnderItsOwnUuid()
+		/// <summary>
+		/// The plugins loaded from the Plugins folder by PluginServices for the main window, as
+		/// MainForm loads them.
+		/// </summary>
+		static PluginServices Load(MainForm form)
 		{
-			Universe.Load();
-			PluginServices host = new PluginServices(new Form());
+			PluginServices host = new PluginServices(form);
 			host.FindPlugins(Path.Combine(Universe.Folder, "Plugins"));
+			return host;
+		}
 
-			Hashtable types = new Hashtable();
+		static IPlugin Plugin(PluginServices host, string name)
+		{
 			foreach (AvailablePlugin plugin in host.AvailablePlugins)
 			{
-				Assert.NotEqual(Guid.Empty, plugin.Instance.UUID);
-				Assert.Same(plugin, host.AvailablePlugins.Find(plugin.Instance.UUID));
-				types[plugin.Instance.Name] = plugin.Instance.Type;
+				if (plugin.Instance.Name == name)
+					return plugin.Instance;
 			}
-			Assert.Equal(5, types.Count);
-			Assert.Equal(PluginType.ptSector, types["Delete NPC Factories"]);
-			Assert.Equal(PluginType.ptSector, types["Sector View"]);
-			Assert.Equal(PluginType.ptGlobal, types["Show All Sectors"]);
-			Assert.Equal(PluginType.ptGlobal, types["Up 2 Date"]);
-			Assert.Equal(PluginType.ptFile, types["Import Universe"]);
+			return null;
+		}
+
+		static DataRow[] StationsIn(string sectorId)
+		{
+			return DataManager.GetTable("Sector").Rows.Find(sectorId).GetChildRows("SectorSectorFactories");
+		}
+
+		[Fact]
+		public void PluginsLoadEachUnderItsOwnUuidAndAreListed()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				PluginServices host = Load(form);
+				Hashtable types = new Hashtable();
+				foreach (AvailablePlugin plugin in host.AvailablePlugins)
+				{
+					Assert.Same(plugin, host.AvailablePlugins.Find(plugin.Instance.UUID));
+					types[plugin.Instance.Name] = plugin.Instance.Type;
+				}
+				Assert.Equal(5, types.Count);
+				Assert.Equal(PluginType.ptSector, types["Delete NPC Factories"]);
+				Assert.Equal(PluginType.ptSector, types["Sector View"]);
+				Assert.Equal(PluginType.ptGlobal, types["Show All Sectors"]);
+				Assert.Equal(PluginType.ptGlobal, types["Up 2 Date"]);
+				Assert.Equal(PluginType.ptFile, types["Import Universe"]);
+				using (PluginListDlg list = new PluginListDlg(host))
+				{
+					Assert.Equal(5, ((ListView)list.Controls.Find("pluginListView", true)[0]).Items.Count);
+				}
+			}
+		}
+
+		[Fact]
+		public void DeleteNpcFactoriesKeepsPlayerStationsAndAsksFirst()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				IPlugin delete = Plugin(Load(form), "Delete NPC Factories");
+				DataManager.AddSectorFactory("0000", new DataView(DataManager.GetTable("SectorFactories")), new DataView(DataManager.GetTable("FactoryResources")), "boron_PLANKTON", false);
+
+				Universe.Answer(DialogResult.No);
+				delete.PerformAction("0000");
+				Assert.Equal(4, StationsIn("0000").Length);
+
+				Universe.Answer(DialogResult.Yes);
+				delete.PerformAction("0000");
+				Assert.Single(StationsIn("0000"));
+				Assert.False((bool)StationsIn("0000")[0]["NPC"]);
+				Assert.False(Universe.OnMap(form, "0000").HasEquipmentDock);
+			}
+		}
+
+		[Fact]
+		public void ShowAllSectorsRevealsTheWholeMap()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				Universe.Answer(DialogResult.Yes);
+				Plugin(Load(form), "Show All Sectors").PerformAction("");
+				Assert.Empty(DataManager.GetTable("Sector").Select("Visible = false"));
+				Assert.True(Universe.OnMap(form, "0300").Visible);
+			}
+		}
+
+		/// <summary>
+		/// Imports the logs in a folder as a user picks it, answering the messages that follow.
+		/// </summary>
+		static void ImportFrom(IPlugin import, string folder, params DialogResult[] answers)
+		{
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\KOCHMedia Deutschland GmbH\\KOCHUpdate\\X3 Reunion"))
+			{
+				key.SetValue("INSTALL_DIR", Path.Combine(Universe.Folder, folder));
+			}
+			Universe.Accept("Browse For Folder");
+			foreach (DialogResult answer in answers)
+				Universe.Answer(answer);
+			import.PerformAction("");
+		}
+
+		[Fact]
+		public void ImportUniverseReplacesTheStationsOfTheLoggedSectors()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				IPlugin import = Plugin(Load(form), "Import Universe");
+				ImportFrom(import, "ImportLogs");
+
+				Assert.True(DataManager.SectorVisible(3, 0));
+				DataRow[] herron = StationsIn("0001");
+				Assert.Equal(3, herron.Length);
+				foreach (DataRow station in herron)
+				{
+					switch ((string)station["Name"])
+					{
+						case "Strange Factory":
+							Assert.True((bool)station["Exclude"]);
+							break;
+						case "Ore Mine":
+							// A player mine is turned into a normal station; its wares count as
+							// secondary resources.
+							Assert.False((bool)station["NPC"]);
+							Assert.Equal(0, station["Type"]);
+							Assert.Equal(2, station.GetChildRows("SectorFactoriesFactoryResources")[0]["Type"]);
+							break;
+						default:
+							Assert.Equal(1500, station.GetChildRows("SectorFactoriesFactoryResources")[1]["Price"]);
+							break;
+					}
+				}
+			}
+		}
+
+		[Fact]
+		public void ImportUniverseRefusesMissingAndOldLogs()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				IPlugin import = Plugin(Load(form), "Import Universe");
+				Universe.Messages.Clear();
+				ImportFrom(import, "Plugins", DialogResult.OK);
+				Assert.Equal(string.Format(Localization.GetApplicationString("MB.FileNotFound"), Path.Combine(Path.Combine(Universe.Folder, "Plugins"), "log09999.txt")), Universe.Messages[0]);
+
+				ImportFrom(import, "ImportLogsOld", DialogResult.OK);
+				Assert.Equal(Localization.GetApplicationString("MB.InvalidVersion"), Universe.Messages[1]);
+				Assert.Equal(3, StationsIn("0000").Length);
+			}
+		}
+
+		[Fact]
+		public void SectorViewStoresAMovedStationsPosition()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				IPlugin sectorView = Plugin(Load(form), "Sector View");
+				int farm = DataManager.AddSectorFactory("0000", new DataView(DataManager.GetTable("SectorFactories")), new DataView(DataManager.GetTable("FactoryResources")), "boron_PLANKTON", false);
+				using (Form view = (Form)sectorView.GetType().Assembly.CreateInstance("SectorView.frmSectorView"))
+				{
+					view.GetType().GetMethod("ViewSector").Invoke(view, new object[] { "0000", sectorView.Host.DataManager });
+					view.Show();
+					Application.DoEvents();
+					ListBox stations = (ListBox)view.Controls.Find("lstItems", true)[0];
+					stations.SelectedIndex = stations.FindStringExact("Your Plankton Farm");
+					((Button)view.Controls.Find("butMove", true)[0]).PerformClick();
+					view.Controls.Find("txtX", true)[0].Text = "1.5";
+					((Button)view.Controls.Find("butFinish", true)[0]).PerformClick();
+				}
+				Assert.Equal(750000, DataManager.GetTable("SectorFactories").Rows.Find(farm)["X"]);
+			}
+		}
+
+		[Fact]
+		public void PersistedSettingsComeBackWhenThePluginsLoadAgain()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				PluginServices host = Load(form);
+				IPlugin upToDate = Plugin(host, "Up 2 Date");
+				upToDate.GetType().GetProperty("LastDownloadID").SetValue(upToDate, 7, null);
+				host.ClosePlugins();
+
+				host = Load(form);
+				upToDate = Plugin(host, "Up 2 Date");
+				Assert.Equal(7, upToDate.GetType().GetProperty("LastDownloadID").GetValue(upToDate, null));
+				upToDate.GetType().GetProperty("LastDownloadID").SetValue(upToDate, 0, null);
+				host.ClosePlugins();
+			}
 		}
 	}
 }

@@ -113,6 +113,14 @@ namespace SectorPlanner.Tests
 			Enqueue(dialog);
 		}
 
+		/// <summary>
+		/// Accepts the next dialog with the given title, as a user would.
+		/// </summary>
+		public static void Accept(string title)
+		{
+			Enqueue(title);
+		}
+
 		static void Enqueue(object answer)
 		{
 			if (answerer == null)
@@ -133,10 +141,13 @@ namespace SectorPlanner.Tests
 			{
 				if (!form.Visible || !form.Modal)
 					continue;
-				if (answers.Peek() is Type && form.GetType() == (Type)answers.Peek())
+				if ((answers.Peek() is Type && form.GetType() == (Type)answers.Peek()) || form.Text.Equals(answers.Peek()))
 				{
 					answers.Dequeue();
-					((IButtonControl)form.AcceptButton).PerformClick();
+					if (form.AcceptButton != null)
+						((IButtonControl)form.AcceptButton).PerformClick();
+					else
+						form.DialogResult = DialogResult.OK;
 					return;
 				}
 				if (answers.Peek() is DialogResult && form.GetType().Name == "MessageBoxForm")
