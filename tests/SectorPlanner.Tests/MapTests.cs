@@ -93,7 +93,7 @@ namespace SectorPlanner.Tests
 		}
 
 		[Fact]
-		public void ZoomStopsAtItsLimitsAndToolbarHides()
+		public void ZoomStopsAtItsLimitsAndToolbarAndDockIconsHide()
 		{
 			using (MainForm form = Universe.Start())
 			{
@@ -114,6 +114,9 @@ namespace SectorPlanner.Tests
 
 				Universe.Menu(form, "&View", "Toolbar").PerformClick();
 				Assert.False(form.Controls.Find("toolBar1", true)[0].Visible);
+				Assert.True(start.DisplayShipyards);
+				Universe.Menu(form, "&View", "Shipyard Locations").PerformClick();
+				Assert.False(start.DisplayShipyards);
 			}
 		}
 
