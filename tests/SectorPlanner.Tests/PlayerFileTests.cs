@@ -107,9 +107,15 @@ namespace SectorPlanner.Tests
 			Assert.False(DataManager.SectorVisible(3, 0));
 
 			File.WriteAllText(file, "not a player file");
-			Universe.Answer(DialogResult.OK);
-			Assert.False(DataManager.LoadPlayerXmlFile(Universe.BaseFile, file));
-			Assert.StartsWith(string.Format(Localization.GetApplicationString("MB.FileCannotLoad"), ""), (string)Universe.Messages[1]);
+			using (MainForm form = Universe.Start())
+			{
+				Universe.Answer(DialogResult.OK);
+				Assert.False(DataManager.LoadPlayerXmlFile(Universe.BaseFile, file));
+				Assert.StartsWith(string.Format(Localization.GetApplicationString("MB.FileCannotLoad"), ""), (string)Universe.Messages[1]);
+				// Changes after the refused file are passed on again.
+				AddPlayerStation("0000", "boron_PLANKTON");
+				Assert.EndsWith(" *", form.Text);
+			}
 			File.Delete(file);
 		}
 	}

@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -68,6 +70,26 @@ namespace SectorPlanner.Tests
 				Assert.Equal(16, PriceOf((int)mine[0]["SectorFactoryId"], "11000"));
 				DataTable usage = (DataTable)((DataGrid)form.Controls.Find("resourceGrid", true)[0]).DataSource;
 				Assert.Equal(-1.0, (double)usage.Select("ResourceId = '15001'")[0]["Produced"]);
+
+				// The dialog followed the main window's bindings; after it another sector is shown.
+				Universe.Select(form, "0000");
+				Assert.Equal("Kingdom End", form.Controls.Find("sectorDetailsGroupBox", true)[0].Text);
+				Assert.Equal("3", form.Controls.Find("numStationsTextBox", true)[0].Text);
+			}
+		}
+
+		[Fact]
+		public void AddStationOnTheToolbarLeavesTheSectorsNewStationCount()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				ToolBar toolBar = (ToolBar)form.Controls.Find("toolBar1", true)[0];
+				// A click on Mono's toolbar gives it the focus.
+				toolBar.Focus();
+				Add("0000", "boron_BOGAS", false);
+				Universe.Accept(typeof(AddFactoryDlg));
+				typeof(MainForm).GetMethod("toolBar1_ButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { toolBar, new ToolBarButtonClickEventArgs(toolBar.Buttons[4]) });
+				Assert.Equal("4", form.Controls.Find("numStationsTextBox", true)[0].Text);
 			}
 		}
 
@@ -132,6 +154,39 @@ namespace SectorPlanner.Tests
 				Assert.Equal((int)Math.Round(16 * 300 * 5 * DataManager.GetSunScaleFactor(450)), profits.Rows.Find(plant)["Profit"]);
 				Assert.Equal(DBNull.Value, profits.Rows.Find(mine)["Profit"]);
 				Assert.Equal("3", roster.Controls.Find("stationCountTextBox", true)[0].Text);
+			}
+		}
+
+		[Fact]
+		public void RosterSectorProfitFollowsPricesSetThereAndTheChosenRow()
+		{
+			Universe.Load();
+			int bogas = Add("0000", "boron_BOGAS", false);
+			int fab = Add("0102", "argon_CRYSTAL", false);
+			Price(bogas, "14002", 60);
+			Price(fab, "16001", 1500);
+			using (FactoryRosterDlg roster = new FactoryRosterDlg())
+			{
+				roster.Show();
+				Application.DoEvents();
+				DataGrid grid = (DataGrid)roster.Controls.Find("playerStationGrid", true)[0];
+				Control sectorProfit = roster.Controls.Find("sectorProfitTextBox", true)[0];
+				// Rows by sector name: Kingdom End, then Power Circle. A double click on the fab
+				// asks its prices; the dialog's OK fills the missing ones.
+				Rectangle fabCell = grid.GetCellBounds(1, 0);
+				grid.CurrentRowIndex = 1;
+				Universe.Accept(typeof(PriceSelectorDlg));
+				typeof(FactoryRosterDlg).GetMethod("playerStationGrid_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(roster, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 2, fabCell.X + 2, fabCell.Y + 2, 0) });
+				typeof(FactoryRosterDlg).GetMethod("playerStationGrid_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(roster, new object[] { grid, EventArgs.Empty });
+				DataView rows = (DataView)grid.DataSource;
+				Assert.Equal(680, rows[1]["Profit"]);
+				// The grid is bound again on its first row; each sector has one station.
+				Assert.Equal(((int)rows[0]["Profit"]).ToString("#,0"), sectorProfit.Text);
+				// A click on the fab's row, as the mouse gives it to the grid.
+				MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, fabCell.X + 2, fabCell.Y + 2, 0);
+				typeof(DataGrid).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { click });
+				typeof(DataGrid).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { click });
+				Assert.Equal("680", sectorProfit.Text);
 			}
 		}
 

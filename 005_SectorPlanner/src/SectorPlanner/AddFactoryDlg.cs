@@ -287,13 +287,8 @@ namespace SectorPlanner
             this.factoryResourceGrid.TableStyles.Clear();
             this.factoryResourceGrid.TableStyles.Add(ts);
             // Here cm is still the station currency manager; the resource grid is bound only when
-            // a station is selected, since the nested member needs a current parent row.
-            // Source and member are set in one call: set one after the other, Mono's grid binds
-            // to the sectors in between and gives their columns to the resource table style.
-            if (cm.Position > -1)
-            {
-                this.factoryResourceGrid.SetDataBinding(DataManager.GetCurrentView("Sector"), "SectorSectorFactories.SectorFactoriesFactoryResources");
-            }
+            // a station is selected.
+            factory_PositionChanged(cm, EventArgs.Empty);
         }
         
         /// <summary>
@@ -512,12 +507,9 @@ namespace SectorPlanner
                 // SelectedValue is cast to string directly, so this assumes a station type is
                 // selected.
                 int id = DataManager.AddSectorFactory(sectorId, factoryView, factoryResources, (string)this.stationComboBox.SelectedValue, this.npc);
-				cm = (CurrencyManager)BindingContext[DataManager.GetCurrentView("Sector"), "SectorSectorFactories.SectorFactoriesFactoryResources"];
 				
 				// Find the position of the new record and assign it to the factory.
 				int position = factoryView.Find(id);
-				// Points the resource grid at the new station so its resources are shown at once.
-				cm.Position = position;
 				factoryGrid.CurrentRowIndex = position;
 	
 				// Prompt for sales price of the factory's products if we are not
@@ -544,18 +536,19 @@ namespace SectorPlanner
 		}
 
 		/// <summary>
-		/// Unbinds the resource grid when no station is current and rebinds it when one becomes
-		/// current; binding a nested member with no parent row is avoided.
+		/// Unbinds the resource grid when no station is current and binds it to the current
+		/// station's resources otherwise.
 		/// </summary>
 		private void factory_PositionChanged(object sender, System.EventArgs e)
 		{
 			CurrencyManager cm = (CurrencyManager)sender;
 			if(cm.Position > -1)
 			{
-				if(factoryResourceGrid.DataSource == null)
-				{
-					this.factoryResourceGrid.SetDataBinding(DataManager.GetCurrentView("Sector"), "SectorSectorFactories.SectorFactoriesFactoryResources");
-				}
+				// The grid is given the station's own child view, not the nested member
+				// "SectorSectorFactories.SectorFactoriesFactoryResources": Mono keeps the nested
+				// member's manager in the main window's binding context after the dialog has
+				// closed, and it throws on every later change of sector.
+				this.factoryResourceGrid.DataSource = ((DataView)cm.List)[cm.Position].CreateChildView("SectorFactoriesFactoryResources");
 			}
 			else
 			{

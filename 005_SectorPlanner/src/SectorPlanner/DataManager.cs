@@ -632,6 +632,7 @@ namespace SectorPlanner
 					}
 					catch(BZip2Exception e)
 					{
+						suspendEvents = false;
 						MessageBox.Show(string.Format(Localization.GetApplicationString("MB.FileCannotLoad"), e.Message), Application.ProductName, 
 							MessageBoxButtons.OK, MessageBoxIcon.Information);
 						return false;

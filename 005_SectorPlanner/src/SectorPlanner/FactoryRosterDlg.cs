@@ -62,6 +62,10 @@ namespace SectorPlanner
 			playerStationGrid.SuspendLayout();
 			try
 			{
+				// The grid is unbound while the table is reloaded: Mono's grid, when its list grows
+				// from empty, takes a current row before it has counted the new rows, and then
+				// takes no other.
+				playerStationGrid.DataSource = null;
 				// This reloads only non-NPC stations. The grid and the totals therefore cover only
 				// the player's own stations.
 				DataManager.LoadTemporaryStationTable("NPC = false", false);
@@ -488,6 +492,7 @@ namespace SectorPlanner
 					{
 						// The profits are recomputed only when the price dialog returns OK.
 						Compute();
+						playerStation_PositionChanged(this, EventArgs.Empty);
 					}
 					psDlg.Dispose();
 				}

@@ -2335,6 +2335,10 @@ namespace SectorPlanner
 					break;
 				case 4:
 					menuAddPlayerStation_Click(sender,e);
+					// Mono's toolbar takes the focus when it is clicked. On Windows the focus stays
+					// with the selected sector and goes back to it after the dialog, which shows the
+					// sector's new station count.
+					currentSelection.Focus();
 					break;
 
 			}
