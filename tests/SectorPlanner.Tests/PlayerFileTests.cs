@@ -8,9 +8,9 @@ namespace SectorPlanner.Tests
 {
 	public class PlayerFileTests
 	{
-		static void AddPlayerStation(string sectorId, string type)
+		static int AddPlayerStation(string sectorId, string type)
 		{
-			DataManager.AddSectorFactory(sectorId, new DataView(DataManager.GetTable("SectorFactories")), new DataView(DataManager.GetTable("FactoryResources")), type, false);
+			return DataManager.AddSectorFactory(sectorId, new DataView(DataManager.GetTable("SectorFactories")), new DataView(DataManager.GetTable("FactoryResources")), type, false);
 		}
 
 		[Fact]
@@ -79,16 +79,42 @@ namespace SectorPlanner.Tests
 			Assert.Equal("1.20", DataManager.GetConfigParamAsString("Version"));
 			Assert.True(DataManager.Modified);
 
-			// 1.00 had player stations with one primary resource each.
+			// 1.00 had player stations with one primary resource each, and wares that their type
+			// no longer has.
 			Universe.Load();
 			AddPlayerStation("0001", "argon_ORE");
+			int mine = AddPlayerStation("0203", "teladi_SIL");
+			DataManager.GetTable("FactoryResources").Rows.Add(new object[] { null, mine, "16002", 3, null });
+			DataManager.GetTable("FactoryResources").Rows.Add(new object[] { null, mine, "17001", 3, null });
 			DataManager.SetConfigParam("Version", "string", "1.00");
 			DataManager.SavePlayerXmlFile(file);
 			Universe.Answer(DialogResult.OK);
 			DataManager.LoadPlayerXmlFile(Universe.BaseFile, file);
 			Assert.Equal(2, Universe.Messages.Count);
-			Assert.Equal(1, DataManager.GetTable("SectorFactories").Select("NPC = false").Length);
+			Assert.Equal(2, DataManager.GetTable("SectorFactories").Select("NPC = false").Length);
+			Assert.Equal(2, DataManager.GetTable("SectorFactories").Rows.Find(mine).GetChildRows("SectorFactoriesFactoryResources").Length);
 			Assert.Equal("1.20", DataManager.GetConfigParamAsString("Version"));
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void StatsImportReportsABadLineAndGoesOn()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllLines(file, new string[] { "sr-x-0-1", "sr-0-0-1", "st", "sr-1-0-0" });
+			using (MainForm form = Universe.Start())
+			{
+				Universe.Messages.Clear();
+				Universe.Answer(DialogResult.OK);
+				Universe.Answer(DialogResult.OK);
+				DataManager.LoadPlayerStatsFile(Universe.BaseFile, file);
+				Assert.EndsWith(" : sr-x-0-1", (string)Universe.Messages[0]);
+				Assert.EndsWith(" : st", (string)Universe.Messages[1]);
+				Assert.True(DataManager.GetConfigParamAsBool("KhaakInvaded"));
+				// Changes after the import are passed on again.
+				AddPlayerStation("0000", "boron_PLANKTON");
+				Assert.EndsWith(" *", form.Text);
+			}
 			File.Delete(file);
 		}
 

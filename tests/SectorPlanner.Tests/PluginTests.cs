@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using SectorPlanner.Types;
@@ -196,7 +197,40 @@ namespace SectorPlanner.Tests
 				Assert.Equal(7, upToDate.GetType().GetProperty("LastDownloadID").GetValue(upToDate, null));
 				upToDate.GetType().GetProperty("LastDownloadID").SetValue(upToDate, 0, null);
 				host.ClosePlugins();
+
+				// A string setting comes back as it was, and one left unset stops no other.
+				AvailablePlugin named = new AvailablePlugin("");
+				named.Instance = new NamedPlugin();
+				((NamedPlugin)named.Instance).Label = "Kingdom End";
+				host.AvailablePlugins.Add(named);
+				host.ClosePlugins();
+				Assert.Equal(0, host.AvailablePlugins.Count);
+				typeof(PluginServices).GetMethod("AddPlugin", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host, new object[] { typeof(NamedPlugin).Assembly.Location });
+				Assert.Equal("Kingdom End", ((NamedPlugin)Plugin(host, "Named")).Label);
+				Assert.Null(((NamedPlugin)Plugin(host, "Named")).Note);
 			}
 		}
+	}
+
+	/// <summary>
+	/// A plugin with string settings, as a plugin library may have them.
+	/// </summary>
+	public class NamedPlugin : APluginBase
+	{
+		string label;
+		string note;
+
+		public override string Name { get { return "Named"; } }
+		public override string Description { get { return ""; } }
+		public override string Author { get { return ""; } }
+		public override Guid UUID { get { return new Guid("3F1C2A5E-8B7D-4E21-9C0A-5D6E7F809A1B"); } }
+		public override PluginType Type { get { return PluginType.ptGlobal; } }
+		public override string MenuText { get { return "Named"; } }
+
+		[Persist]
+		public string Label { get { return label; } set { label = value; } }
+
+		[Persist]
+		public string Note { get { return note; } set { note = value; } }
 	}
 }

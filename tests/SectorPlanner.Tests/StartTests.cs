@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -22,6 +23,21 @@ namespace SectorPlanner.Tests
 				DataGrid usage = (DataGrid)form.Controls.Find("resourceGrid", true)[0];
 				Assert.Equal(4, ((DataTable)usage.DataSource).Rows.Count);
 			}
+		}
+
+		[Fact]
+		public void AboutRunsItsCreditsAndStopsThemWhenClosed()
+		{
+			System.Timers.Timer credits;
+			using (AboutDlg about = new AboutDlg())
+			{
+				about.Show();
+				Application.DoEvents();
+				Control pane = about.Controls.Find("scroll", true)[0];
+				credits = (System.Timers.Timer)pane.GetType().GetField("scrollTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+				Assert.True(credits.Enabled);
+			}
+			Assert.False(credits.Enabled);
 		}
 	}
 }

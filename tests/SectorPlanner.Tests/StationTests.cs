@@ -94,6 +94,35 @@ namespace SectorPlanner.Tests
 		}
 
 		[Fact]
+		public void DeleteInTheStationGridRemovesTheStationAndLeavesAnEmptyGridAlone()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				Universe.Select(form, "0704");
+				DataRow temple = DataManager.GetTable("Sector").Rows.Find("0704").GetChildRows("SectorSectorFactories")[0];
+				using (AddFactoryDlg dialog = new AddFactoryDlg(false))
+				{
+					dialog.Show();
+					Application.DoEvents();
+					// Each menu opens on an empty grid too.
+					MenuItem deleteWare = ((DataGrid)dialog.Controls.Find("factoryResourceGrid", true)[0]).ContextMenu.MenuItems[0];
+					Universe.Answer(DialogResult.Yes);
+					deleteWare.PerformClick();
+					Assert.Empty(temple.GetChildRows("SectorFactoriesFactoryResources"));
+					Universe.Answer(DialogResult.Yes);
+					deleteWare.PerformClick();
+
+					MenuItem delete = ((DataGrid)dialog.Controls.Find("factoryGrid", true)[0]).ContextMenu.MenuItems[2];
+					Universe.Answer(DialogResult.Yes);
+					delete.PerformClick();
+					Assert.Equal(DataRowState.Deleted, temple.RowState);
+					Universe.Answer(DialogResult.Yes);
+					delete.PerformClick();
+				}
+			}
+		}
+
+		[Fact]
 		public void AddNpcStationOffersTheNpcOnlyTypes()
 		{
 			using (MainForm form = Universe.Start())

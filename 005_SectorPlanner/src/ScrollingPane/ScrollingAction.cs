@@ -221,9 +221,10 @@ namespace ScrollingPane
 						finished = true;
 					}
 					break;
-				// Appear sets no finished flag, so a group holding one stays on its step until
-				// Reset.
+				// Appear has nothing to move: the item is shown by Initialize, so it is done at
+				// its first step.
 				case ScrollMethod.Appear:
+					finished = true;
 					break;
 			}
 		}

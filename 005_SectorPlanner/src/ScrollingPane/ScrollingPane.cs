@@ -92,6 +92,9 @@ namespace ScrollingPane
 				{
 					components.Dispose();
 				}
+				// The timer is not in components, so it is stopped and released here; else it
+				// goes on ticking on the closed pane.
+				scrollTimer.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -567,8 +567,9 @@ namespace SectorPlanner
                     CurrencyManager cm = (CurrencyManager)BindingContext[factoryGrid.DataSource, factoryGrid.DataMember];
                     DataView dv = (DataView)cm.List;
                     // Deletes the row at the grid's current position, which the right-click
-                    // handler has just set to the clicked row.
-                    dv.Delete(cm.Position);
+                    // handler has just set to the clicked row; an empty grid has none (-1).
+                    if (cm.Position >= 0)
+                        dv.Delete(cm.Position);
                 }
                 finally
                 {
@@ -618,7 +619,8 @@ namespace SectorPlanner
 
         private void resourceMenuDelete_Click(object sender, System.EventArgs e)
         {
-            if (MessageBox.Show(this, "Do you want to permanently delete this resource from this station?",
+            // Without a current station the resource grid has no source at all.
+            if (factoryResourceGrid.DataSource != null && MessageBox.Show(this, "Do you want to permanently delete this resource from this station?",
                 Application.ProductName, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 DataManager.SuspendEvents();
@@ -626,7 +628,8 @@ namespace SectorPlanner
                 {
                     CurrencyManager cm = (CurrencyManager)BindingContext[factoryResourceGrid.DataSource, factoryResourceGrid.DataMember];
                     DataView dv = (DataView)cm.List;
-                    dv.Delete(cm.Position);
+                    if (cm.Position >= 0)
+                        dv.Delete(cm.Position);
                 }
                 finally
                 {

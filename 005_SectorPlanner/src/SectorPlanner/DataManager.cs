@@ -143,10 +143,11 @@ namespace SectorPlanner
 				string.Format("FactoryId = {0}", sectorFactoryId),
 				"ResourceId", DataViewRowState.CurrentRows);
 			//Then we want to delete all the current resources that aren't in the list.
-			for(int j = 0; j < basePlayerResources.Count; j++)
+			for(int j = basePlayerResources.Count - 1; j >= 0; j--)
 			{
-				// Deleting a row takes it out of a CurrentRows view, so later rows shift down by
-				// one while j still moves on; a row straight after a deleted one can be skipped.
+				// Deleting a row takes it out of a CurrentRows view and moves the later rows down,
+				// so the rows are walked from the last; each row is still paired with the type's
+				// row at the same position.
 				if(j >= ftrView.Count)
 				{
 					basePlayerResources[j].Delete();
@@ -844,6 +845,16 @@ namespace SectorPlanner
 						catch(StatsImportException e)
 						{
 							MessageBox.Show(string.Format("{0} : {1}", e.Message, e.Data), "Import Error");
+						}
+						// A field that is not a number, or a line short of its parts, is a bad
+						// line too.
+						catch(FormatException e)
+						{
+							MessageBox.Show(string.Format("{0} : {1}", e.Message, line), "Import Error");
+						}
+						catch(IndexOutOfRangeException e)
+						{
+							MessageBox.Show(string.Format("{0} : {1}", e.Message, line), "Import Error");
 						}
 					}
 				}

@@ -173,12 +173,16 @@ namespace SectorPlanner
 					// Get a writable subkey
 					RegistryKey mySetKey = Registry.CurrentUser.CreateSubKey(key);
 
-					// A null property value makes SetValue throw; the finally still closes the key
-					// and the exception reaches the caller.
+					// A null property value cannot be stored (SetValue throws), so its value is
+					// removed and the property keeps its default on the next load.
 					try
 					{
 						// Store the value
-						mySetKey.SetValue(myPropertys[j].Name, myPropertys[j].GetValue(instance,null));
+						object myValue = myPropertys[j].GetValue(instance,null);
+						if (myValue != null)
+							mySetKey.SetValue(myPropertys[j].Name, myValue);
+						else
+							mySetKey.DeleteValue(myPropertys[j].Name, false);
 					}
 					finally
 					{
@@ -192,7 +196,7 @@ namespace SectorPlanner
 		/// <summary>
 		/// Mirrors PersistPluginData. A missing key or value leaves the property at its default. A
 		/// string is passed through the type's public static Parse, so a type without Parse throws
-		/// MissingMethodException, and a string property does too because string has no Parse.
+		/// MissingMethodException; a string property takes the string as it is.
 		/// </summary>
 		private void RetrievePluginData(IPlugin instance)
 		{
@@ -231,7 +235,7 @@ namespace SectorPlanner
 							{
 								// If a string then we try and convert it since that's how
 								// it was stored
-								if (myValue is string)
+								if (myValue is string && myPropertys[j].PropertyType != typeof(string))
 								{
 									// Get the var type in the the property
 									Type thisType = myPropertys[j].PropertyType;

@@ -515,7 +515,7 @@ namespace SectorPlanner
 			get{return infoBitmaps;}
 			set
 			{
-				if(value != null)
+				if(value != null && value.Length > 0)
 				{
 					int totalWidth = 0;
 					int maxHeight = 0;
