@@ -23,8 +23,9 @@ namespace SectorView {
 			cFact = (cFact.ToUpper().IndexOf("IMAGE")!=-1) ? "Missile" : cFact;
 			cFact = (cFact.ToUpper().IndexOf("SEEKER")!=-1) ? "Missile" : cFact;
 			cFact = (cFact.ToUpper().IndexOf("SHIELD")!=-1) ? "Shield" : cFact;
-			cFact = (cFact.ToUpper().IndexOf("MINE")!=-1) ? "Mine" : cFact;
-			cFact = (cFact.ToUpper().IndexOf("PAC")!=-1) ? "Forge" : cFact;
+			// A SQUASH Mine Factory keeps its own symbol, and the PAC inside SPACE is no weapon.
+			cFact = (cFact.ToUpper().IndexOf("MINE")!=-1 && cFact.ToUpper().IndexOf("SQUASH")==-1) ? "Mine" : cFact;
+			cFact = (cFact.ToUpper().Replace("SPACE", "").IndexOf("PAC")!=-1) ? "Forge" : cFact;
 			cFact = (cFact.ToUpper().IndexOf("PPC")!=-1) ? "Forge" : cFact;
 			cFact = (cFact.ToUpper().IndexOf("PBE")!=-1) ? "Forge" : cFact;
 			cFact = (cFact.ToUpper().IndexOf("FLAK")!=-1) ? "Forge" : cFact;

@@ -529,15 +529,15 @@ namespace SectorView
       {
          Size s     = SectorDims();         // contains the width and height of the sector view
          int  width = 2;                    // width of the cross hair lines
-         float x    = (float)Single.Parse(txtX.Text);
-         // In side view the crosshair follows Y, and in top view it follows Z.
-         float z    = insState? Single.Parse(txtY.Text) : Single.Parse(txtZ.Text);
-         // Unlike AddFact, this divides the size by sectScale instead of multiplying by it. At a
-         // width of 640 and a scale of 112, x = 1 lands about 5.7 px from the centre while a
-         // station at 1 lands 112 px away, so the crosshair does not share the station scale.
-         float grid = s.Width  / sectScale;
+         float x, z;
+         // In side view the crosshair follows Y, and in top view it follows Z. A box that holds
+         // no number yet, before its validation, leaves the crosshair out.
+         if(!Single.TryParse(txtX.Text, out x) || !Single.TryParse(insState? txtY.Text : txtZ.Text, out z))
+            return;
+         // Same scale as AddFact, so the crosshair is where the station will be drawn.
+         float grid = sectScale;
          float popw = s.Width  / 2f;
-         float gh   = s.Height / sectScale;
+         float gh   = sectScale;
          float poph = s.Height / 2f;
          float X    = ((float)x * grid) + popw;        // convert x & z to screen coords
          float Z    = -(float)(z * gh) + poph;
@@ -698,9 +698,8 @@ namespace SectorView
 
       private void DrawVertGridLines(Graphics grfx, Pen lgPen, Size s, int midPt, int lineSep)
       {
-         // The limit uses half the height, not half the width, so on a wide view the vertical
-         // lines stop short of the left and right edges.
-         for(int j = lineSep; Math.Abs(j) * sectScale <= s.Height / 2; j += lineSep)
+         // The vertical lines reach out to half the width on each side.
+         for(int j = lineSep; Math.Abs(j) * sectScale <= s.Width / 2; j += lineSep)
          {
             float b     = (float)j * sectScale;
             grfx.DrawLine(lgPen, midPt+b, 0, midPt+b, s.Height);
@@ -791,8 +790,9 @@ namespace SectorView
 
       private void OnKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
       {
-         // KeyPreview is on, so keys pressed in the text boxes or combo box reach this handler and
-         // GeneralKeyDown alike. One keystroke can then run KeyPress twice.
+         // KeyPreview is on, so keys pressed in the text boxes or combo box reach this handler
+         // first; KeyPress marks the keys it acts on as handled, so GeneralKeyDown does not run
+         // them a second time.
          KeyPress(sender, e);
       }
 
@@ -803,6 +803,7 @@ namespace SectorView
             {
             insState      = !insState;
             Invalidate();         
+            e.Handled     = true;
          }
          // Keys 189 and 187 are the minus and plus keys on the main keyboard. The "&" is a
          // non-short-circuit AND. Zoom-out stops at a scale of 1 so the scale never reaches zero
@@ -812,11 +813,13 @@ namespace SectorView
             {
                sectScale--;
                Invalidate();
+               e.Handled = true;
             }
          if((int)e.KeyCode==187 & kyCtrl==Keys.Control)
          {
             sectScale++;
             Invalidate();
+            e.Handled = true;
          }
          if(e.KeyCode     == Keys.Escape)
          {
@@ -861,7 +864,7 @@ namespace SectorView
          lblY.Text = CurFactory.YPos.ToString("##0.00");
 
          // Draws straight onto the form without a paint event, so the next Invalidate redraws over
-         // it. The Graphics object is not disposed here.
+         // it.
          Graphics grfx = CreateGraphics();
          Size s   = SectorDims();
          if(lastFactory.Description != null)
@@ -869,6 +872,7 @@ namespace SectorView
             AddFact(grfx, s, lastFactory.Description, lastFactory.XPos, lastFactory.YPos, lastFactory.ZPos, false);
          }
          AddFact(grfx, s, CurFactory.Description, CurFactory.XPos, CurFactory.YPos, CurFactory.ZPos, true);
+         grfx.Dispose();
       }
 
       private void ShowMove(bool show)
@@ -1041,8 +1045,10 @@ namespace SectorView
             maxZ  = Math.Max( maxZ, Math.Abs(clsG.ZPos));
          }
          Size s   = SectorDims();         // contains the width and height of the sector view
-         // An empty sector, or one with everything at the centre, divides by zero here and gives
-         // an infinite scale.
+         // An empty sector, or one with everything at the centre, has nothing to fit and keeps
+         // the scale it has.
+         if(maxX == 0 && maxZ == 0)
+            return sectScale;
          ScaleX   = ((s.Width - 20 )    / (2 * maxX));
          ScaleZ   = ((s.Height - 20)    / (2 * maxZ));
          newScale = Math.Min(ScaleX, ScaleZ);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -175,10 +176,57 @@ namespace SectorPlanner.Tests
 					ListBox stations = (ListBox)view.Controls.Find("lstItems", true)[0];
 					stations.SelectedIndex = stations.FindStringExact("Your Plankton Farm");
 					((Button)view.Controls.Find("butMove", true)[0]).PerformClick();
+					// No crosshair while a box holds no number, and then one where the station
+					// will stand.
+					view.Controls.Find("txtX", true)[0].Text = "";
+					Assert.Equal(Point.Empty, Drawn(view, Color.Crimson));
 					view.Controls.Find("txtX", true)[0].Text = "1.5";
+					Point crosshair = Drawn(view, Color.Crimson);
 					((Button)view.Controls.Find("butFinish", true)[0]).PerformClick();
+					Assert.InRange(crosshair.X - Drawn(view, Color.Salmon).X, -3, 3);
+
+					// Insert in a position box turns to the side view once.
+					TextBox y = (TextBox)view.Controls.Find("txtY", true)[0];
+					object[] insert = { Message.Create(y.Handle, 0x100, (IntPtr)Keys.Insert, IntPtr.Zero) };
+					typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(y, insert);
+					Assert.True((bool)view.GetType().GetField("insState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
 				}
 				Assert.Equal(750000, DataManager.GetTable("SectorFactories").Rows.Find(farm)["X"]);
+			}
+		}
+
+		/// <summary>
+		/// The middle of what the view paints in a colour, or Point.Empty for none.
+		/// </summary>
+		static Point Drawn(Form view, Color colour)
+		{
+			using (Bitmap map = new Bitmap(view.ClientSize.Width, view.ClientSize.Height))
+			{
+				using (Graphics g = Graphics.FromImage(map))
+					view.GetType().GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { new PaintEventArgs(g, view.ClientRectangle) });
+				int x = 0, y = 0, n = 0;
+				for (int i = 0; i < map.Width; i++)
+					for (int j = 0; j < map.Height; j++)
+						if (map.GetPixel(i, j).ToArgb() == colour.ToArgb())
+						{
+							x += i;
+							y += j;
+							n++;
+						}
+				return n == 0 ? Point.Empty : new Point(x / n, y / n);
+			}
+		}
+
+		[Fact]
+		public void SectorViewMarksEachStationByItsKind()
+		{
+			using (MainForm form = Universe.Start())
+			{
+				MethodInfo icon = Plugin(Load(form), "Sector View").GetType().Assembly.GetType("SectorView.clsFact").GetMethod("GetFactIcon");
+				Assert.Equal("M", icon.Invoke(null, new object[] { "Ore Mine" }));
+				Assert.Equal("B", icon.Invoke(null, new object[] { "SQUASH Mine Factory" }));
+				Assert.Equal("O", icon.Invoke(null, new object[] { "Space Equipment Dock" }));
+				Assert.Equal("F", icon.Invoke(null, new object[] { "Space Fuel Distillery" }));
 			}
 		}
 
