@@ -244,8 +244,14 @@ namespace Up2Date
 				// when the stream opens.
 				XReq.ContentLength = data.Length;
 				Stream newStream = XReq.GetRequestStream();
-				newStream.Write(data, 0, data.Length);
-				newStream.Close();
+				try
+				{
+					newStream.Write(data, 0, data.Length);
+				}
+				finally
+				{
+					newStream.Close();
+				}
 			
 				//Request the data
 				HttpWebResponse Resp = (HttpWebResponse)XReq.GetResponse();
@@ -279,6 +285,14 @@ namespace Up2Date
 				Resp.Close();
 			}
 			catch ( System.Net.WebException )
+			{
+				if (!silent)
+				{
+					MessageBox.Show( Host.MainWindow, Host.Localization.GetApplicationString( "MB.Up2DateNetworkError" ), Name, MessageBoxButtons.OK, MessageBoxIcon.Error );
+				}
+			}
+			// A connection that drops while the reply is read fails with an I/O error instead.
+			catch ( IOException )
 			{
 				if (!silent)
 				{
