@@ -11,12 +11,12 @@ namespace ScrollingPane
 		#region Variables	
 
 		string text;
-		Font textFont = new Font("Arial", 10);
+		Font textFont;
 
 		#endregion
 		
 		#region Constructor
-		private ScrollingTextItem(){}
+		private ScrollingTextItem(){textFont = new Font("Arial", 10);}
 
 		public ScrollingTextItem(string text, Font textFont)
 		{

@@ -588,6 +588,7 @@ namespace SectorPlanner
 			{
 				suspendEvents = false;
 				MessageBox.Show(e.Message, Application.ProductName);
+				return false;
 			}
 			//Return success
 			return true;
@@ -670,6 +671,7 @@ namespace SectorPlanner
 			{
 				suspendEvents = false;
 				MessageBox.Show(e.Message, Application.ProductName);
+				return false;
 			}
 
 			return true;
@@ -866,6 +868,7 @@ namespace SectorPlanner
 			{
 				suspendEvents = false;
 				MessageBox.Show(e.Message, Application.ProductName);
+				return false;
 			}
 
 			return true;

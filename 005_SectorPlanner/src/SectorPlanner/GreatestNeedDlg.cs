@@ -136,9 +136,9 @@ namespace SectorPlanner
 			}
 			greatestNeedGrid.TableStyles.Clear();
 			greatestNeedGrid.TableStyles.Add(tableStyle);
-			// Both layouts have Qty, so this sort always applies. Needs are negative, so the
-			// largest deficit is listed first.
-			DataView needs = new DataView(greatestNeedTable, "", "Qty ASC", DataViewRowState.CurrentRows);
+			// Both layouts have Qty. Needs are negative, so the largest deficit is listed first
+			// when ascending; supplies are positive, so the largest comes first when descending.
+			DataView needs = new DataView(greatestNeedTable, "", (supplyType == SupplyType.stGreatestSupply || supplyType == SupplyType.stGreatestSupplyProduct) ? "Qty DESC" : "Qty ASC", DataViewRowState.CurrentRows);
 			// The grid is read-only: given an empty list that allows new rows, Mono's grid opens an
 			// editor on a row it does not have and fails.
 			needs.AllowNew = false;

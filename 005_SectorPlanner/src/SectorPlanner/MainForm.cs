@@ -560,6 +560,9 @@ namespace SectorPlanner
 			// Clear all controls from the map. Mono leaves the focus on a removed sector and then
 			// gives it to no other sector, so the window takes it first.
 			this.Focus();
+			// The old sectors and jumps are released with their windows and buffers.
+			for (int c = mapPanel.Controls.Count - 1; c >= 0; c--)
+				mapPanel.Controls[c].Dispose();
 			mapPanel.Controls.Clear();
 			// ResumeLayout(true) between two suspends pushes the removal of the old controls
 			// through before the new controls are added.
@@ -3009,8 +3012,9 @@ namespace SectorPlanner
 					{
 						plugin.Instance.PerformAction("");
 					}
-					catch
+					catch (Exception ex)
 					{
+						MessageBox.Show(this, ex.Message, plugin.Instance.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 					finally
 					{
@@ -3037,8 +3041,9 @@ namespace SectorPlanner
 					{
 						plugin.Instance.PerformAction(currentSelection == null ? "" : (string)currentSelection.Tag);
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						MessageBox.Show(this, ex.Message, plugin.Instance.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 					finally
 					{
@@ -3101,8 +3106,11 @@ namespace SectorPlanner
 						}
 						mapPanel.Refresh();
 					}
-					catch
+					catch (Exception ex)
 					{
+						// The item stays checked, so a second click still takes the overlay off
+						// the sectors that got it.
+						MessageBox.Show(this, ex.Message, plugin.Instance.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 					finally
 					{

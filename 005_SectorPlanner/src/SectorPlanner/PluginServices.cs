@@ -81,7 +81,7 @@ namespace SectorPlanner
 						file2 = new FileInfo(file);
 						// Check every file and see if the file extension is .DLL
 						// If yes then add it to the avialable plugins
-						if (file2.Extension.Equals(".dll"))	
+						if (file2.Extension.ToLower().Equals(".dll"))	
 						{
 							AddPlugin(file);
 						}

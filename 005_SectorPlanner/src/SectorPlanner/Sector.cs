@@ -79,6 +79,8 @@ namespace SectorPlanner
 				{
 					components.Dispose();
 				}
+				if(buffer != null)
+					buffer.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -113,6 +115,8 @@ namespace SectorPlanner
 				fontScaleFactor = 7.5f;
 
 			// Force a complete resize..
+			if(buffer != null)
+				buffer.Dispose();
 			buffer = null;
 			// Calling OnResize rebuilds the font; setting Font raises an invalidate, which
 			// repaints from the dropped buffer.
@@ -423,11 +427,14 @@ namespace SectorPlanner
 				format.LineAlignment = StringAlignment.Center;
 				g.DrawString(this.Text, this.Font, Brushes.Black, new RectangleF(1, 1, this.Width - 2, this.Height - 2), format);
 			}
+			format.Dispose();
 		}
 
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			// Make sure to update the back buffer...
+			if(buffer != null)
+				buffer.Dispose();
 			buffer = null;
 			
 			// Resize the font ect...

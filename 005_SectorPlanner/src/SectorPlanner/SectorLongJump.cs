@@ -176,7 +176,8 @@ namespace SectorPlanner
             format.LineAlignment = StringAlignment.Center;
 		
 			// The text is centred inside the circle bounds worked out above.
-			g.DrawString(this.Text, this.Font, new SolidBrush(Color.Black), new RectangleF(x, y, w, h), format);
+			g.DrawString(this.Text, this.Font, Brushes.Black, new RectangleF(x, y, w, h), format);
+			format.Dispose();
 		}
 		
 		protected override CreateParams CreateParams{
