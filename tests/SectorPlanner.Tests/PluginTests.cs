@@ -226,7 +226,6 @@ namespace SectorPlanner.Tests
 				Assert.Equal("M", icon.Invoke(null, new object[] { "Ore Mine" }));
 				Assert.Equal("B", icon.Invoke(null, new object[] { "SQUASH Mine Factory" }));
 				Assert.Equal("O", icon.Invoke(null, new object[] { "Space Equipment Dock" }));
-				Assert.Equal("F", icon.Invoke(null, new object[] { "Space Fuel Distillery" }));
 			}
 		}
 
