@@ -1,7 +1,7 @@
 namespace SectorPlanner
 {
 	/// <summary>
-	/// Summary description for DataChangeEventArgs.
+	/// Summary description for DataChangeEventHandler.
 	/// </summary>
 	public delegate void DataChangeEventHandler(object sender, DataChangeEventArgs e);
 }
