@@ -46,7 +46,7 @@ namespace SectorPlanner.Tests
 			// The sum is a new object: the start sector's own figures stay as they were.
 			foreach (SectorRoute route in bySector)
 			{
-				if (route.sectorId == "0000")
+				if (route.SectorId == "0000")
 					Assert.Equal(5.0, ((ResourceUsage)route.ResourceUsage["11000"]).Usage, 6);
 			}
 		}

@@ -344,7 +344,7 @@ namespace SectorPlanner
 			this.scroll.StartColor = System.Drawing.Color.Black;
 			this.scroll.TabIndex = 22;
 			this.scroll.Click += new System.EventHandler(this.scroll_Click);
-			this.scroll.ScrollFinished += new ScrollingPane.ScrollFinishedEvent(this.scrollingPane1_ScrollFinished);
+			this.scroll.ScrollFinished += new ScrollingPane.ScrollFinishedEvent(this.scroll_ScrollFinished);
 			// 
 			// AboutDlg
 			// 
@@ -388,7 +388,7 @@ namespace SectorPlanner
 		/// ns, so dividing by 10000 gives milliseconds. This keeps the dialog responsive between
 		/// loops without blocking it.
 		/// </summary>
-		private void scrollingPane1_ScrollFinished()
+		private void scroll_ScrollFinished()
 		{
 			long start;
 			DateTime t = DateTime.Now;

@@ -105,20 +105,20 @@ namespace SectorPlanner
             stationContextMenu = new ContextMenu();
             menuSetPrice = new MenuItem("Set Prices");
             menuSetPrice.Click += new EventHandler(menuSetPrice_Click);
-            MenuItem mi1 = new MenuItem("-");
-            MenuItem mi2 = new MenuItem("Delete");
-            mi2.Click += new EventHandler(stationMenuDelete_Click);
+            MenuItem separatorItem = new MenuItem("-");
+            MenuItem deleteItem = new MenuItem("Delete");
+            deleteItem.Click += new EventHandler(stationMenuDelete_Click);
             stationContextMenu.MenuItems.Add(menuSetPrice);
-            stationContextMenu.MenuItems.Add(mi1);
-            stationContextMenu.MenuItems.Add(mi2);
+            stationContextMenu.MenuItems.Add(separatorItem);
+            stationContextMenu.MenuItems.Add(deleteItem);
             factoryGrid.ContextMenu = stationContextMenu;
 
             resourceContextMenu = new ContextMenu();
             // Reuses the variable only; the new item belongs to the resource menu alone, so the
             // station menu's Delete handler is not affected.
-            mi2 = new MenuItem("Delete");
-            mi2.Click += new EventHandler(resourceMenuDelete_Click);
-            resourceContextMenu.MenuItems.Add(mi2);
+            deleteItem = new MenuItem("Delete");
+            deleteItem.Click += new EventHandler(resourceMenuDelete_Click);
+            resourceContextMenu.MenuItems.Add(deleteItem);
             factoryResourceGrid.ContextMenu = resourceContextMenu;
 		}
 

@@ -80,7 +80,7 @@ namespace SectorPlanner
 				DataRow dr;
 				DataView tmpResourceDv;
 				int row;
-				string ResourceId;
+				string resourceId;
 				int i;
 				double productProfit;
 
@@ -97,7 +97,7 @@ namespace SectorPlanner
 					{
 						tmpResourceDv = new DataView(DataManager.GetTable("Resources"),
 							"", "ResourceId", DataViewRowState.CurrentRows);
-						ResourceId = "";
+						resourceId = "";
 						productProfit = 0;
 						// These are reset for each station, so a station with no priced product
 						// does not reuse the previous station's product id or profit.
@@ -116,8 +116,8 @@ namespace SectorPlanner
 							{
 								if (resourcesInFactoryDv[i]["Price"] == System.DBNull.Value) continue;
 
-								ResourceId = (string)resourcesInFactoryDv[i]["ResourceId"];
-								rowPos = tmpResourceDv.Find(ResourceId);
+								resourceId = (string)resourcesInFactoryDv[i]["ResourceId"];
+								rowPos = tmpResourceDv.Find(resourceId);
 								// A resource with no row in Resources adds nothing.
 								if (rowPos < 0) continue;
 
@@ -147,7 +147,7 @@ namespace SectorPlanner
 						double prof = productProfit - resourceCost;
 
 						// special case for mining operations
-						if (ResourceId == "15001" || ResourceId == "15000")
+						if (resourceId == "15001" || resourceId == "15000")
 						{
 							if (dr["Yield"] != System.DBNull.Value)
 							{
@@ -158,7 +158,7 @@ namespace SectorPlanner
 							}
 						}
 						// special case for solar / hydroponics operations
-						if (ResourceId == "11000")
+						if (resourceId == "11000")
 						{
 							prof *= DataManager.GetSunScaleFactor((int)dr["Sun"]);
 						}
@@ -189,33 +189,34 @@ namespace SectorPlanner
 		/// This maps known column names to switch indices. It is built once and shared by all
 		/// instances.
 		/// </summary>
-		static Hashtable bs = null;
+		static Hashtable columnNumbers = null;
 
 		/// <summary>
-		/// Builds the grid's table style: Sector comes first, then every column not in bs with its
-		/// own name as header. Of the columns in bs, only Race and Yield are shown.
+		/// Builds the grid's table style: Sector comes first, then every column not in
+		/// columnNumbers with its own name as header. Of the columns in columnNumbers, only Race
+		/// and Yield are shown.
 		/// </summary>
 		protected void BindDataGrid()
 		{
-			if (bs == null)
+			if (columnNumbers == null)
 			{
-				bs = new Hashtable(34, 0.5f);
-				bs.Add("SectorFactoryId", 0);
-				bs.Add("Exclude", 1);
-				bs.Add("SectorId", 2);
-				bs.Add("Product", 3);
-				bs.Add("MaxStock", 4);
-				bs.Add("NPC", 5);
-				bs.Add("ProductVolume", 6);
-				bs.Add("Type", 7);
-				bs.Add("X", 8);
-				bs.Add("Y", 9);
-				bs.Add("Z", 10);
-				bs.Add("Sun", 11);		
-				bs.Add("SectorRaceId", 12);					
-				bs.Add("SectorName", 13);			
-				bs.Add("RaceId", 14);
-				bs.Add("Yield", 15);
+				columnNumbers = new Hashtable(34, 0.5f);
+				columnNumbers.Add("SectorFactoryId", 0);
+				columnNumbers.Add("Exclude", 1);
+				columnNumbers.Add("SectorId", 2);
+				columnNumbers.Add("Product", 3);
+				columnNumbers.Add("MaxStock", 4);
+				columnNumbers.Add("NPC", 5);
+				columnNumbers.Add("ProductVolume", 6);
+				columnNumbers.Add("Type", 7);
+				columnNumbers.Add("X", 8);
+				columnNumbers.Add("Y", 9);
+				columnNumbers.Add("Z", 10);
+				columnNumbers.Add("Sun", 11);		
+				columnNumbers.Add("SectorRaceId", 12);					
+				columnNumbers.Add("SectorName", 13);			
+				columnNumbers.Add("RaceId", 14);
+				columnNumbers.Add("Yield", 15);
 			}
 
 			// build table and column styles
@@ -236,9 +237,9 @@ namespace SectorPlanner
 			for (int i = 0; i < dt.Columns.Count; i++)
 			{
 				object m = dt.Columns[i].ColumnName;
-				// Columns that are in bs fall through to the switch. A null col means the column
-				// is hidden.
-				if (m != null && (m = bs[m]) != null)
+				// Columns that are in columnNumbers fall through to the switch. A null col means the
+				// column is hidden.
+				if (m != null && (m = columnNumbers[m]) != null)
 					switch ((int)m)
 					{
 						case (0):	// SectorFactoryId
@@ -512,10 +513,10 @@ namespace SectorPlanner
 					DataTable factoryTable = DataManager.GetTable("TmpSectorFactories");
 					// Single quotes are doubled so that the SectorId literal in the filter
 					// expression stays valid.
-					object countVal = factoryTable.Compute("SUM(Profit)", "SectorId = '" + ((string)dv[pos]["SectorId"]).Replace("'", "''") + "'");
+					object sectorProfit = factoryTable.Compute("SUM(Profit)", "SectorId = '" + ((string)dv[pos]["SectorId"]).Replace("'", "''") + "'");
 					// The sum is DBNull when no row matches, so zero is shown.
-					if (countVal == System.DBNull.Value) countVal = 0L;
-					sectorProfitTextBox.Text = ((long)countVal).ToString("#,0");
+					if (sectorProfit == System.DBNull.Value) sectorProfit = 0L;
+					sectorProfitTextBox.Text = ((long)sectorProfit).ToString("#,0");
 				}
 				else sectorProfitTextBox.Text = "0";
 			}

@@ -67,7 +67,7 @@ namespace SectorPlanner
 						break;
 			}
 			greatestNeedGrid.CaptionText = this.Text;
-			greatestNeedTable = new DataTable("GreatesNeed");
+			greatestNeedTable = new DataTable("GreatestNeed");
 			greatestNeedTable.Columns.Add("Sector", typeof(string));
 			// Rows.Add fills columns by position, so this order must match the object arrays built
 			// in AddMostNeeded, AddMostSupplied and AddSpecificProduct.

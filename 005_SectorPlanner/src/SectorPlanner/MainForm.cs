@@ -2870,11 +2870,11 @@ namespace SectorPlanner
 
 		private void menuLocateSector_Click(object sender, System.EventArgs e)
 		{
-			using (LocateSectorDlg locateSecotorDlg = new LocateSectorDlg())
+			using (LocateSectorDlg locateSectorDlg = new LocateSectorDlg())
 			{
-				if (locateSecotorDlg.ShowDialog(this) == DialogResult.OK)
+				if (locateSectorDlg.ShowDialog(this) == DialogResult.OK)
 				{
-					SelectSectorById(locateSecotorDlg.SectorID);
+					SelectSectorById(locateSectorDlg.SectorID);
 				}
 			}
 		}

@@ -370,20 +370,14 @@ namespace SectorPlanner
 		/// </summary>
 		public Stream GetDecoderStream(Stream inputStream)
 		{
-			ICSharpCode.SharpZipLib.BZip2.BZip2InputStream outputStream;
-			outputStream = new ICSharpCode.SharpZipLib.BZip2.BZip2InputStream(inputStream);
-
-			return outputStream;			
+			return new ICSharpCode.SharpZipLib.BZip2.BZip2InputStream(inputStream);
 		}
 
 		public Stream GetEncoderStream(Stream outputStream)
 		{
-			ICSharpCode.SharpZipLib.BZip2.BZip2OutputStream inputStream;
 			// A block size of 1 (100 KB blocks) is the smallest BZip2 block size; it trades
 			// compression ratio for lower memory use.
-			inputStream = new ICSharpCode.SharpZipLib.BZip2.BZip2OutputStream(outputStream, 1);
-
-			return inputStream;
+			return new ICSharpCode.SharpZipLib.BZip2.BZip2OutputStream(outputStream, 1);
 		}
 
 		#endregion

@@ -13,7 +13,7 @@ namespace SectorPlanner
 		/// </summary>
 		public SectorRoute(string sectorId, string name, string raceId, int X, int Y, int sun )
 		{
-			this.sectorId = sectorId;
+			SectorId = sectorId;
 			this.X = X;
 			this.Y = Y;
 			Gates = new System.Collections.ArrayList();
@@ -22,14 +22,14 @@ namespace SectorPlanner
 			Sun = sun;
 
 			// The sector id is put between single quotes, so it must not contain one.
-			DataRow[] rows = DataManager.GetTable("Gates").Select("sectorId = '" + sectorId + "'");
+			DataRow[] rows = DataManager.GetTable("Gates").Select("SectorId = '" + sectorId + "'");
 			for ( int i = 0; i < rows.Length; i++ )
 			{
 				Gates.Add( new SectorGate((int)rows[i]["X"], (int)rows[i]["Y"]) );
 			}
 			this.ResourceUsage = new System.Collections.Hashtable();
 		}
-		public string			sectorId;
+		public string			SectorId;
 		public string			Name;
 		public string			RaceId;
 		public int				X;

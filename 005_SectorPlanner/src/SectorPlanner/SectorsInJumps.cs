@@ -22,7 +22,7 @@ namespace SectorPlanner
 			{
 				if( rows[i]["Visible"] != System.DBNull.Value && (bool) rows[i]["Visible"] )
 				{
-					string sectorId = (string)rows[i]["sectorId"];
+					string sectorId = (string)rows[i]["SectorId"];
 					int X = (int)rows[i]["X"];
 					int Y = (int)rows[i]["Y"];
 
@@ -56,7 +56,7 @@ namespace SectorPlanner
 
 			// Being in returnSectors marks a sector as visited, so a sector reached by two gates
 			// is counted once.
-			returnSectors.Add(route.sectorId, route);
+			returnSectors.Add(route.SectorId, route);
 
 			System.Collections.ArrayList curSectors = new System.Collections.ArrayList();
 			curSectors.Add( route );
@@ -87,9 +87,9 @@ namespace SectorPlanner
 							}
 						}
 
-						if ( returnSectors[route.sectorId] == null )
+						if ( returnSectors[route.SectorId] == null )
 						{
-							returnSectors.Add(route.sectorId, route);
+							returnSectors.Add(route.SectorId, route);
 							nextSectors.Add(route);
 						}
 					}
@@ -137,14 +137,14 @@ namespace SectorPlanner
 			bool first = true;
 			foreach( SectorRoute rt in sectors.Values )
 			{
-				if ( !cache.Contains(rt.sectorId) )
+				if ( !cache.Contains(rt.SectorId) )
 				{
-					cache[rt.sectorId] = rt;
+					cache[rt.SectorId] = rt;
 
 					if ( !first ) sectorFilter += ",";
 					else first = false;
 
-					sectorFilter += "'" + rt.sectorId + "'";
+					sectorFilter += "'" + rt.SectorId + "'";
 				}
 			}
 			sectorFilter += ")";
@@ -165,18 +165,18 @@ namespace SectorPlanner
 						// Exclude all the races marked as NPC, unless we're looking at NPC products.
 						if  ( ( rows[i]["NPC"] == System.DBNull.Value || (bool)rows[i]["NPC"] == false || DataManager.IncludeNPC) )
 						{
-							SPPluginInterface.Constants.StationType fstTyp = SPPluginInterface.Constants.StationType.Normal;
+							SPPluginInterface.Constants.StationType stationType = SPPluginInterface.Constants.StationType.Normal;
 						
 							string sectorId = (string)rows[i]["SectorId"];
 							SectorRoute route = (SectorRoute)cache[sectorId];
 
 							if( rows[i]["Type"] != System.DBNull.Value)
-								fstTyp = (SPPluginInterface.Constants.StationType)(int)rows[i]["Type"];
+								stationType = (SPPluginInterface.Constants.StationType)(int)rows[i]["Type"];
 
 							// Don't include the docks, unless they check the dock button.
-							if ( fstTyp == SPPluginInterface.Constants.StationType.Normal
+							if ( stationType == SPPluginInterface.Constants.StationType.Normal
 								|| includeDocks 
-								|| fstTyp == SPPluginInterface.Constants.StationType.Mine )
+								|| stationType == SPPluginInterface.Constants.StationType.Mine )
 							{
 								string resourceId = "";
 								ResourceUsage usage = null;
@@ -255,7 +255,7 @@ namespace SectorPlanner
 			// counted in this one too.
 			foreach( SectorRoute rt in sectors.Values )
 			{
-				SectorRoute sm = (SectorRoute)cache[rt.sectorId];
+				SectorRoute sm = (SectorRoute)cache[rt.SectorId];
 				sectorUsage.Add(sm);
 				foreach( System.Collections.DictionaryEntry rm in sm.ResourceUsage )
 				{

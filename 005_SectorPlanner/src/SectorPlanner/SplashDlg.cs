@@ -32,12 +32,12 @@ namespace SectorPlanner
 			InitializeComponent();
 
 			// Determine stream name
-			Assembly ass = Assembly.GetExecutingAssembly();
+			Assembly assembly = Assembly.GetExecutingAssembly();
 			Stream stream = null;
 			Bitmap bitmap = null;
 
 			// Load the image from an embedded resource
-			stream = ass.GetManifestResourceStream("SectorPlanner.Resources.X3SP-Logo-splash.jpg");
+			stream = assembly.GetManifestResourceStream("SectorPlanner.Resources.X3SP-Logo-splash.jpg");
 
 			if (stream != null)	//stream might be null if file does not exist
 			{
