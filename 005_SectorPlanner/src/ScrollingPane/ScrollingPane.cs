@@ -180,7 +180,7 @@ namespace ScrollingPane
 			// First, check if the previous action is finished...
 			if(currentStep >= 0)
 			{
-				Actions actions = (Actions)actionSteps[currentStep];
+				Actions actions = actionSteps[currentStep];
 				foreach(ScrollingAction action in actions)
 				{
 					// finished ends up true only if every action in the step has finished.
@@ -209,7 +209,7 @@ namespace ScrollingPane
 				}
 
 				// Otherwise, Get the new step...
-				Actions newActions = (Actions)actionSteps[currentStep];
+				Actions newActions = actionSteps[currentStep];
 				
 				// Initialize all the new actions...
 				foreach(ScrollingAction action in newActions)
@@ -224,7 +224,7 @@ namespace ScrollingPane
 			}
 
 			// Now move each of the actions...
-			Actions cactions = (Actions)actionSteps[currentStep];
+			Actions cactions = actionSteps[currentStep];
 			// Elapsed time in milliseconds since this step began, which is the unit StartDelay and
 			// ScrollDelay use.
 			long time = (DateTime.Now.Ticks-cactions.StartTime)/TimeSpan.TicksPerMillisecond;

@@ -53,7 +53,7 @@ namespace SectorPlanner
 				infoImage = System.Drawing.Image.FromStream(imageStream) as Bitmap;
 			}
 			ScrollingImageItem scrollImg = new ScrollingImageItem(infoImage);
-			scrollImg.Location = new Point(0, 00);
+			scrollImg.Location = new Point(0, 0);
 			scroll.Items.Add(scrollImg);
 
 
@@ -384,9 +384,8 @@ namespace SectorPlanner
 		}
 
 		/// <summary>
-		/// Pumps window messages for about 500 ms before restarting the animation. A tick is 100
-		/// ns, so dividing by 10000 gives milliseconds. This keeps the dialog responsive between
-		/// loops without blocking it.
+		/// Pumps window messages for about 500 ms before restarting the animation. This keeps the
+		/// dialog responsive between loops without blocking it.
 		/// </summary>
 		private void scroll_ScrollFinished()
 		{
@@ -405,7 +404,7 @@ namespace SectorPlanner
 				Application.DoEvents();
 				t = DateTime.Now;
 
-			} while (((t.Ticks - start) / (long)10000) < (long)500);
+			} while ((t.Ticks - start) / TimeSpan.TicksPerMillisecond < 500);
 
 			scroll.Start();
 		}

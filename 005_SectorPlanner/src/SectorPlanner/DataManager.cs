@@ -926,8 +926,7 @@ namespace SectorPlanner
 		//Get a data view
 		public static DataView GetCurrentView(string tableName)
 		{
-			DataView dv = (DataView) dataViews[tableName];
-			return dv;
+			return (DataView) dataViews[tableName];
 		}
 
 		//Get a relation from the set 
@@ -1207,7 +1206,7 @@ namespace SectorPlanner
 				default:
 					break;
 			}
-			returnVar = (double)(276.0 / factoryConst) * (10.0 / 23.0);
+			returnVar = (276.0 / factoryConst) * (10.0 / 23.0);
 			return returnVar;
 		}
 

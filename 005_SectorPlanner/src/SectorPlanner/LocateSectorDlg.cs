@@ -130,7 +130,7 @@ namespace SectorPlanner
 				CurrencyManager bindingManager = (CurrencyManager)BindingContext[sectorComboBox.DataSource];
 				DataView data = (DataView)bindingManager.List;
 				// SelectedIndex indexes the sorted view bound to the combo box.
-				DataRowView row = (DataRowView)data[sectorComboBox.SelectedIndex];
+				DataRowView row = data[sectorComboBox.SelectedIndex];
 				sectorID = (string)row["SectorId"];
 			}
 		}

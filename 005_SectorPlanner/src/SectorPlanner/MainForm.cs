@@ -1882,10 +1882,10 @@ namespace SectorPlanner
 					}
 
 					// Enable the explore entries (North, East, South, West) for the gates that exist
-					(((MenuItem)sectorContextMenu.MenuItems[0]).MenuItems[1]).Enabled = eastGateCheck.Checked;
-					(((MenuItem)sectorContextMenu.MenuItems[0]).MenuItems[3]).Enabled = westGateCheck.Checked;
-					(((MenuItem)sectorContextMenu.MenuItems[0]).MenuItems[0]).Enabled = northGateCheck.Checked;
-					(((MenuItem)sectorContextMenu.MenuItems[0]).MenuItems[2]).Enabled = southGateCheck.Checked;
+					sectorContextMenu.MenuItems[0].MenuItems[1].Enabled = eastGateCheck.Checked;
+					sectorContextMenu.MenuItems[0].MenuItems[3].Enabled = westGateCheck.Checked;
+					sectorContextMenu.MenuItems[0].MenuItems[0].Enabled = northGateCheck.Checked;
+					sectorContextMenu.MenuItems[0].MenuItems[2].Enabled = southGateCheck.Checked;
 
 					DataView racesView = DataManager.GetCurrentView("Races");
 					racesView.Sort = "RaceId ASC";
@@ -2475,7 +2475,7 @@ namespace SectorPlanner
 				// The size checked is the width of the last control before scaling, so zoom in is
 				// disabled one step after that width reaches maxZoomSize (90); each step
 				// multiplies by about 10/9, the reverse of the 0.9 used for zoom out.
-				if ((int)lastSectorSize >= maxZoomSize)
+				if (lastSectorSize >= maxZoomSize)
 				{
 					menuZoomIn.Enabled = false;
 				}
@@ -2521,7 +2521,7 @@ namespace SectorPlanner
 				// Here the width is read after scaling, so zoom out is disabled as soon as the
 				// width reaches minZoomSize (30). For example, 60 becomes 54, 48, 43, 38, 34 and
 				// then 30.
-				if ((int)lastSectorSize <= minZoomSize)
+				if (lastSectorSize <= minZoomSize)
 				{
 					menuZoomOut.Enabled = false;
 				}
@@ -2541,7 +2541,7 @@ namespace SectorPlanner
 		{
 			if (!resourceGrid.IsSelected(e.Row))
 			{
-				CurrencyManager cm = (CurrencyManager)e.Source;
+				CurrencyManager cm = e.Source;
 				DataView dv = (DataView)cm.List;
 
 				if (!(bool)dv[e.Row]["IsProduced"])
@@ -2560,7 +2560,7 @@ namespace SectorPlanner
 		{
 			if (!factoryGrid.IsSelected(e.Row))
 			{
-				CurrencyManager cm = (CurrencyManager)e.Source;
+				CurrencyManager cm = e.Source;
 				DataView dv = (DataView)cm.List;
 
 				if (!(bool)dv[e.Row]["NPC"])

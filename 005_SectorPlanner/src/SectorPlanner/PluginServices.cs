@@ -96,11 +96,10 @@ namespace SectorPlanner
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				// A missing or unreadable folder lands here and is ignored, which leaves the
 				// collection empty.
-				ex = ex;
 			}
 		}
 		

@@ -232,11 +232,9 @@ namespace SectorPlanner
 		{
 			if ( !this.resourceUsageGrid.IsSelected(e.Row) )
 			{
-				CurrencyManager dm = e.Source;
-				object o = dm.List;
 				// The cast relies on the grid being bound to a DataTable, whose list is its
 				// default DataView.
-				DataView v = (DataView) o;
+				DataView v = (DataView) e.Source.List;
 				e.BackBrush = new SolidBrush(DataManager.GetRaceColour((string)v[e.Row]["RaceId"]));
 			}
 		}

@@ -166,8 +166,6 @@ namespace SectorPlanner
 					case 2:
 						col = new DataGridExtendedTextBoxColumn();
 						col.MappingName = "Name";
-						// This header is overwritten two lines below, so the column shows "Name".
-						col.HeaderText = "Race";
 						col.Width = 200;
 						//Set the Header Text of the textbox column based on the DataColumn
 						col.HeaderText = "Name";
@@ -278,9 +276,7 @@ namespace SectorPlanner
 		{
 			if ( !this.resultsGrid.IsSelected(e.Row) )
 			{
-				CurrencyManager dm = e.Source;
-				object o = dm.List;
-				DataView v = (DataView) o;
+				DataView v = (DataView) e.Source.List;
 				e.BackBrush = new SolidBrush(DataManager.GetRaceColour((string)v[e.Row]["SectorRaceId"]));
 			}
 		}

@@ -264,7 +264,7 @@ namespace SectorPlanner
 					{
 						// The first entry for a key is stored as the sector's own object; later
 						// additions use the + operator.
-						resourceUsage[rm.Key] = (ResourceUsage)rm.Value;
+						resourceUsage[rm.Key] = rm.Value;
 					}
 					else
 					{

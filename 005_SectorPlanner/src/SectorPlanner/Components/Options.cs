@@ -85,8 +85,7 @@ namespace SectorPlanner.Components
             {
                 // Requires a selected node. Returns null when the node's Tag does not hold a
                 // Panel.
-                Panel p=CurrentNode.Tag as Panel;
-                return p;
+                return CurrentNode.Tag as Panel;
             }
         }
 

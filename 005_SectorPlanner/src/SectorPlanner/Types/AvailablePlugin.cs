@@ -60,8 +60,7 @@ namespace SectorPlanner.Types
 			{
 				// Read from the file each time this property is accessed, so the file must still
 				// exist at AssemblyPath.
-				FileVersionInfo Version = FileVersionInfo.GetVersionInfo(myAssemblyPath);
-				return Version.ProductVersion;
+				return FileVersionInfo.GetVersionInfo(myAssemblyPath).ProductVersion;
 			}
 		}
 
