@@ -40,7 +40,7 @@ namespace SectorPlanner
 		{
 			InitializeComponent();
 			versionLabel.Text = Application.ProductVersion;
-			dbVersionLabel.Text = "1.20";
+			dbVersionLabel.Text = DataManager.Version;
 			copyrightLabel.Text = "Copyright (c) 2004-2006 RenbeTia";
 
 			System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();

@@ -35,10 +35,10 @@ namespace SectorPlanner
 
 		#endregion
         /// <summary>
-        /// Rows whose Type is null count as 0 and stay visible, so only rows with a Type of exactly
-        /// 6 are hidden from player station lists.
+        /// Rows whose Type is null count as 0 and stay visible, so only NPC-only station types are
+        /// hidden from player station lists.
         /// </summary>
-        private readonly string stationRowFilter = String.Format("IsNull(Type, 0) <> {0}", 6);
+        private readonly string stationRowFilter = String.Format("IsNull(Type, 0) <> {0}", (int)SPPluginInterface.Constants.StationType.NPCOnly);
 
 		/// <summary>
 		/// Required designer variable.

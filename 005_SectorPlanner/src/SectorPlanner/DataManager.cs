@@ -157,11 +157,11 @@ namespace SectorPlanner
 					int resType = (int)ftrView[j]["Type"];
 					if(((string)ftrView[j]["ResourceId"]) ==  ((string)basePlayerResources[j]["ResourceId"]))
 					{
-						//Resource types 2 and 3 are only kept for power plants.
-						if(resType == 3 || resType == 2)
+						//Secondary and NPC primary resources are only kept for power plants.
+						if(resType == (int)ResourceType.NPCPrimaryResource || resType == (int)ResourceType.SecondaryResource)
 						{
-							// Types 2 and 3 survive only when the factory type id contains
-							// "POWER"; every other factory loses those rows.
+							// They survive only when the factory type id contains "POWER"; every
+							// other factory loses those rows.
 							if(factoryTypeId.IndexOf("POWER") == -1)
 							{
 								//Delete the record.
@@ -1153,7 +1153,7 @@ namespace SectorPlanner
 			for(int j = 0; j < resources.Length; j++)
 			{
 				// sneaky hack to deal with SPPs having a resource but no product lol
-				if(npc || (int)((ResourceType)resources[j]["Type"]) == 0 || ((ResourceType)resources[j]["Type"]) == ResourceType.PrimaryResource || (int)stType != 0 || IsSPP(factoryTypeID))
+				if(npc || ((ResourceType)resources[j]["Type"]) == ResourceType.Product || ((ResourceType)resources[j]["Type"]) == ResourceType.PrimaryResource || stType != SPPluginInterface.Constants.StationType.Normal || IsSPP(factoryTypeID))
 				{
 								//ok, don't add some resources that are there
 								//only for npc factories for player's ones.
@@ -1163,13 +1163,13 @@ namespace SectorPlanner
 					if(factoryTypeID.IndexOf("_POWER") > 0 && 
 						(ResourceType)(resources[j]["Type"]) == ResourceType.SecondaryResource)
 					{
-						// Power plant secondary resources and type 3 resources are stored as type
-						// 1.
-						factoryView["Type"] = 1; // Pure Hack - give all resources resources the demand resource primary type.
+						// Power plant secondary resources and NPC primary resources are stored as
+						// primary resources.
+						factoryView["Type"] = (int)ResourceType.PrimaryResource; // Pure Hack - give all resources resources the demand resource primary type.
 					}
-					else if (resources[j]["Type"] != DBNull.Value && (int)resources[j]["Type"] == 3) // 3 is ResourceType.AssembledResource
+					else if (resources[j]["Type"] != DBNull.Value && (int)resources[j]["Type"] == (int)ResourceType.NPCPrimaryResource)
 					{
-						factoryView["Type"] = 1; // Pure Hack - give all resources resources the demand resource primary type.
+						factoryView["Type"] = (int)ResourceType.PrimaryResource; // Pure Hack - give all resources resources the demand resource primary type.
 					}
 					else
 					{

@@ -147,7 +147,7 @@ namespace SectorPlanner
 						double prof = productProfit - resourceCost;
 
 						// special case for mining operations
-						if (resourceId == "15001" || resourceId == "15000")
+						if (resourceId == DataManager.Silicon || resourceId == DataManager.Ore)
 						{
 							if (dr["Yield"] != System.DBNull.Value)
 							{
@@ -158,7 +158,7 @@ namespace SectorPlanner
 							}
 						}
 						// special case for solar / hydroponics operations
-						if (resourceId == "11000")
+						if (resourceId == DataManager.Energy)
 						{
 							prof *= DataManager.GetSunScaleFactor((int)dr["Sun"]);
 						}

@@ -102,8 +102,8 @@ namespace SectorPlanner
 			return returnSectors;
 		}
 		/// <summary>
-		/// Returns 0 for any other resource; for gold at yield 3 the time is 2400/4+1 = 601, using
-		/// integer division.
+		/// Returns 0 for any other resource; for silicon at yield 3 the time is 2400/4+1 = 601,
+		/// using integer division.
 		/// </summary>
 		protected static double GetMineProdTime( string resourceId, int yield )
 		{
@@ -111,11 +111,11 @@ namespace SectorPlanner
 
 			switch( resourceId )
 			{
-				case "15001": // Gold
+				case DataManager.Silicon:
 					// Time = 2400 / (Yield + 1)
 					prodTime = (2400 / (yield + 1)) + 1;
 					break;
-				case "15000": // Silver
+				case DataManager.Ore:
 					// Time = 600 / (Yield + 1)
 					prodTime = (600 / (yield + 1)) + 1;
 					break;
@@ -192,26 +192,24 @@ namespace SectorPlanner
 									switch( (ResourceType)(int)resources[j]["Type"] )
 									{
 										case ResourceType.Product:
-											if ( resourceId == "15001" || resourceId == "15000" )
+											if ( resourceId == DataManager.Silicon || resourceId == DataManager.Ore )
 											{
 												if( rows[i]["Yield"] != System.DBNull.Value )
 												{
-													if ( resourceId == "15001" )
+													if ( resourceId == DataManager.Silicon )
 													{
-														// Gold needs to use 96 not 24
-														multiplier = ( 96 * multiplier );
+														multiplier = ( DataManager.SiliconBaseTime * multiplier );
 													}
-													else if ( resourceId == "15000" )
+													else if ( resourceId == DataManager.Ore )
 													{
-														// Silver uses 24
-														multiplier = ( 24 * multiplier );
+														multiplier = ( DataManager.OreBaseTime * multiplier );
 													}
 													// With a null Yield the multiplier stays as read and
 													// is not divided by a mining time.
 													multiplier /= GetMineProdTime( resourceId, (int)rows[i]["Yield"]);
 												}
 											}
-											else if ( includeSuns && resourceId == "11000" 
+											else if ( includeSuns && resourceId == DataManager.Energy 
 												&& rows[i]["NPC"] != System.DBNull.Value && (bool)rows[i]["NPC"] == false)
 											{
 												multiplier = multiplier * DataManager.GetSunScaleFactor(route.Sun);
@@ -237,11 +235,11 @@ namespace SectorPlanner
 											{
 												// A low-tech secondary resource adds 1/3 per
 												// station, any other 1/6, whatever the multiplier.
-												usage.Consumed += 0.3333333333333333;
+												usage.Consumed += 1.0 / 3;
 											}
 											else
 											{
-												usage.Consumed += 0.16666666666666666;
+												usage.Consumed += 1.0 / 6;
 											}
 											break;
 									}

@@ -55,7 +55,7 @@ namespace SectorPlanner
 
 			DataTable factoryTable = DataManager.GetTable("FactoryTypes");
 
-			// Sorted by Name, then RaceId. Only factories whose Type is null or UNKNOWN are
+			// Sorted by Name, then RaceId. Only factories whose Type is null or Normal are
 			// listed.
 			DataView factoryView = new DataView(factoryTable, "", "Name, RaceId", DataViewRowState.CurrentRows);
 			for (int i = 0; i < factoryView.Count; i++)
