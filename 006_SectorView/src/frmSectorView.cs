@@ -456,8 +456,7 @@ namespace SectorView
          int newGreen  = oldColor.G + G;
          int newBlue   = oldColor.B + B;
 
-         Color newColor = Color.FromArgb(newRed, newGreen, newBlue);
-         return newColor;
+         return Color.FromArgb(newRed, newGreen, newBlue);
       }
 
       /// <summary>
@@ -521,8 +520,7 @@ namespace SectorView
          // Only the caption height is subtracted, so the height used still includes the bottom
          // window border.
          int h = Height - SystemInformation.CaptionHeight;
-         Size s1  = new Size(s, h);
-         return s1;
+         return new Size(s, h);
       }
 
       private void DispNewFact(Graphics grfx)
@@ -534,15 +532,13 @@ namespace SectorView
          // no number yet, before its validation, leaves the crosshair out.
          if(!Single.TryParse(txtX.Text, out x) || !Single.TryParse(insState? txtY.Text : txtZ.Text, out z))
             return;
-         // Same scale as AddFact, so the crosshair is where the station will be drawn.
-         float grid = sectScale;
          float popw = s.Width  / 2f;
-         float gh   = sectScale;
          float poph = s.Height / 2f;
-         float X    = ((float)x * grid) + popw;        // convert x & z to screen coords
-         float Z    = -(float)(z * gh) + poph;
+         // Same scale as AddFact, so the crosshair is where the station will be drawn.
+         float X    = (x * sectScale) + popw;        // convert x & z to screen coords
+         float Z    = -(z * sectScale) + poph;
          Color cr   = Color.FromName("Crimson");
-         Pen crPen  = new Pen(cr, (float)width);
+         Pen crPen  = new Pen(cr, width);
 
          int hl    = 2;                     // half of the gap between the inside lines
          int ol    = 10;                     // length of the outside arm of the cross hair
@@ -572,7 +568,7 @@ namespace SectorView
             string strS  = "";
             if(clsF != null)
             {
-               strS = clsF.ID.ToString();
+               strS = clsF.ID;
             }
             foreach(clsItem clsF1 in Facts)
             {
@@ -599,7 +595,7 @@ namespace SectorView
          {
             // Each coordinate column is cast to int, so a DBNull or non-int value throws. Zero
             // stays exactly 0, which AddGate relies on to hide gates in side view.
-            XGate = (int)dr["xLoc"] != 0? double.Parse(dr["xLoc"].ToString()) / coordConv : 0;
+            XGate = (int)dr["xLoc"] != 0? (int)dr["xLoc"]/coordConv : 0;
             YGate = (int)dr["yLoc"] != 0? (int)dr["yLoc"]/coordConv : 0;
             ZGate = (int)dr["zLoc"] != 0? (int)dr["zLoc"]/coordConv : 0;
             gte   = (int)dr["Direction"];
@@ -642,7 +638,7 @@ namespace SectorView
          string xn   = "-x";
          string xp   = "+x";
          string zn   = insState? "-y" : "-z";
-         string zp   = insState? "+y" : "+z"; ;
+         string zp   = insState? "+y" : "+z";
          SizeF sfn   = grfx.MeasureString(xp, Font);
          Color lg    = Color.FromName("LightGreen");
          Brush lgBsh = new SolidBrush(lg);
@@ -805,17 +801,16 @@ namespace SectorView
             Invalidate();         
             e.Handled     = true;
          }
-         // Keys 189 and 187 are the minus and plus keys on the main keyboard. The "&" is a
-         // non-short-circuit AND. Zoom-out stops at a scale of 1 so the scale never reaches zero
-         // or goes negative.
-         if((int)e.KeyCode==189 & kyCtrl==Keys.Control)
+         // The minus and plus keys on the main keyboard. The "&" is a non-short-circuit AND.
+         // Zoom-out stops at a scale of 1 so the scale never reaches zero or goes negative.
+         if(e.KeyCode==Keys.OemMinus & kyCtrl==Keys.Control)
             if(sectScale > 1)
             {
                sectScale--;
                Invalidate();
                e.Handled = true;
             }
-         if((int)e.KeyCode==187 & kyCtrl==Keys.Control)
+         if(e.KeyCode==Keys.Oemplus & kyCtrl==Keys.Control)
          {
             sectScale++;
             Invalidate();
@@ -836,7 +831,7 @@ namespace SectorView
          }
          // This throws when the list has no selection, for example while it is being rebound.
          clsItem curFact = (clsItem)lstItems.SelectedItem;
-         string curFactId = curFact.ID.ToString();
+         string curFactId = curFact.ID;
          foreach(clsItem clsF in Facts)
          {
             if(clsF.ID == curFactId)
@@ -901,11 +896,10 @@ namespace SectorView
          lstItems.DataSource = null;
          lstItems.Items.Clear();
          lstGates.Items.Clear();
-         string strS    = sectorId;
          // Both views are filtered before LoadFacts and LoadGates run, because those methods read
          // the filtered rows.
-         dvFacts.RowFilter   = "SectorID = '" + strS + "'";
-         dvGates.RowFilter   = "SectorID = '" + strS + "'";
+         dvFacts.RowFilter   = "SectorID = '" + sectorId + "'";
+         dvGates.RowFilter   = "SectorID = '" + sectorId + "'";
          LoadFacts();
          LoadGates();
          // The scale must be set after both lists are loaded, since it fits to their extremes.
@@ -964,7 +958,7 @@ namespace SectorView
             string strE  = null;
             try
             {
-               float testFloat = Single.Parse(((TextBox)sender).Text);
+               Single.Parse(((TextBox)sender).Text);
             }
             catch(System.FormatException)
             {
