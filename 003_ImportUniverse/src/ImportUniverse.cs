@@ -351,9 +351,9 @@ namespace ImportUniverse
                 row["ResourceId"] = Host.DataManager.MakeResourceKey(res.Type, res.Subtype);
                 // now store actual resource info
                 row["Price"] = res.Price;
-                // Mines and extractors store every resource as usable regardless of the type read
-                // from the file.
-                if ((station.StationType == StationType.Mine) || (station.StationType == StationType.Mine)) // Force the resource type of mining stations
+                // Mines store every resource as usable regardless of the type read from the
+                // file.
+                if (station.StationType == StationType.Mine) // Force the resource type of mining stations
                   row["Type"] = (int)ResourceType.SecondaryResource;
                 else
                   row["Type"] = (int)res.ResourceType;
@@ -383,19 +383,19 @@ namespace ImportUniverse
           int sectorX = 0;
           int sectorY = 0;
           FileHeader header = null;
-          int lnCntst = 0;
+          int stationLineCount = 0;
 
           while ((line = stationReader.ReadLine()) != null)
           {
-            lnCntst++;
+            stationLineCount++;
             string[] data = line.Split(new char[] { ';' });
 
             // The first line and any line without a separator are skipped; line 2 is the header,
             // so every data line depends on it and a file shorter than two lines yields an empty
             // universe.
-            if ((data.Length == 1) || (lnCntst <= 2)) // Ignore 1st line only separator and other short linest
+            if ((data.Length == 1) || (stationLineCount <= 2)) // Ignore 1st line only separator and other short linest
             {
-              if (lnCntst == 2) // header line 2
+              if (stationLineCount == 2) // header line 2
                 header = new FileHeader(data);
 
               continue;
@@ -431,8 +431,8 @@ namespace ImportUniverse
       }
       catch (IOException ioe)
       {
-        string ioEx = Host.Localization.GetApplicationString(ResourceNames.MB_FileCannotOpen);
-        MessageBox.Show(Host.MainWindow, String.Format(ioEx, Path.GetFileName(filePath), ioe.Message),
+        string cannotOpen = Host.Localization.GetApplicationString(ResourceNames.MB_FileCannotOpen);
+        MessageBox.Show(Host.MainWindow, String.Format(cannotOpen, Path.GetFileName(filePath), ioe.Message),
           Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         // An unreadable station file still returns the empty universe, so the caller updates the
         // database with nothing after the new document was created.
@@ -447,24 +447,24 @@ namespace ImportUniverse
         {
           string line;
           FileHeader header = null;
-          int lnCntrec = 0;
+          int resourceLineCount = 0;
 
           while ((line = resourceReader.ReadLine()) != null)
           {
-            lnCntrec++;
+            resourceLineCount++;
             string[] data = line.Split(new char[] { ';' });
 
-            if ((data.Length == 1) || (lnCntrec <= 2)) // ignore first line
+            if ((data.Length == 1) || (resourceLineCount <= 2)) // ignore first line
             {
-              if (lnCntrec == 2)
+              if (resourceLineCount == 2)
               {
                 header = new FileHeader(data);
                 // A resource header with fewer than 8 columns aborts the whole import with null,
                 // so no station data is written either.
                 if (header.Count < 8)
                 {
-                  string sOldRec = Host.Localization.GetApplicationString(ResourceNames.MB_InvalidVersion); // Some Message bot entries are too old to be imported
-                  MessageBox.Show(Host.MainWindow, sOldRec, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                  string invalidVersion = Host.Localization.GetApplicationString(ResourceNames.MB_InvalidVersion); // Some Message bot entries are too old to be imported
+                  MessageBox.Show(Host.MainWindow, invalidVersion, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                   return null;
                 }
               }
@@ -495,8 +495,8 @@ namespace ImportUniverse
       }
       catch (IOException ioe)
       {
-        string ioEx = Host.Localization.GetApplicationString(ResourceNames.MB_FileCannotOpen);
-        MessageBox.Show(Host.MainWindow, String.Format(ioEx, Path.GetFileName(filePath), ioe.Message),
+        string cannotOpen = Host.Localization.GetApplicationString(ResourceNames.MB_FileCannotOpen);
+        MessageBox.Show(Host.MainWindow, String.Format(cannotOpen, Path.GetFileName(filePath), ioe.Message),
           Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
 
@@ -643,7 +643,7 @@ namespace ImportUniverse
 			if (race.ToLower() != "player") { 
 				// Enum.Parse throws for an owner that is neither "player" nor a Races name, and
 				// the caller relies on that to drop the station.
-				Races dummy = (Races)Enum.Parse(typeof(Races), race, true);
+				Enum.Parse(typeof(Races), race, true);
 			}
       this.cycleTime = cycleTime;
       this.numProducts = numProducts;
@@ -689,7 +689,7 @@ namespace ImportUniverse
     public bool NPC
     {
       // Any owner other than "player", in any case, counts as NPC.
-      get { return race.ToLower() != "Player".ToLower(); }
+      get { return race.ToLower() != "player"; }
     }
 
 		public string Race
@@ -714,8 +714,9 @@ namespace ImportUniverse
       {
         bool retVal = false;
 
-        // Type 6 with subtypes 223 to 232 inclusive are complex components and are not imported.
-        if (type == 6 && subtype >= 223 && subtype <= 232)
+        // Factories with subtypes 223 to 232 inclusive are complex components and are not
+        // imported.
+        if (type == (int)WareType.Factory && subtype >= 223 && subtype <= 232)
           retVal = true;
 
         return retVal;
