@@ -65,23 +65,23 @@ namespace DeleteNPCFactoryies
         {
             if (MessageBox.Show(Host.MainWindow, Host.Localization.GetApplicationString(DeleteNPCFactories.MB_AreYouSure), "Delete NPC Factories", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                var FactData = Host.DataManager.GetTable("SectorFactories");
+                var sectorFactories = Host.DataManager.GetTable("SectorFactories");
 
                 // Select runs against a snapshot array, so deleting rows inside the loop does not
                 // disturb the enumeration the way iterating the table's Rows would.
-                var SelFacts = FactData.Select("SectorId = " + sectorId);
+                var stations = sectorFactories.Select("SectorId = " + sectorId);
                 
                 // Pausing events keeps listeners from reacting once per removed row.
                 Host.DataManager.SuspendEvents();
                 
-                foreach (var SelFact in SelFacts)
+                foreach (var station in stations)
                 {
                     // A DBNull NPC cell is skipped rather than cast, because unboxing DBNull to
                     // bool throws.
-                    if ((SelFact["NPC"] != System.DBNull.Value) && ((bool)SelFact["NPC"]))
+                    if ((station["NPC"] != System.DBNull.Value) && ((bool)station["NPC"]))
                     {
                         // Delete only marks the row as deleted until changes are accepted.
-                        SelFact.Delete();
+                        station.Delete();
                     }
                 }
 
